@@ -1,0 +1,6 @@
+using UnityEngine;
+
+//デバッグ用FPS表示
+[AddComponentMenu("Mobile/Debug/FPSDisplay")]
+public class DebugFpsDisplay : MonoBehaviour {
+}

@@ -1,0 +1,4 @@
+using UnityEngine;
+//デバッグメニュー
+public class DebugMenu : MonoBehaviour {
+}
