@@ -1,6 +1,4 @@
 using UnityEngine;
-using JSON_Composite = utlJSONComposite_category;
-using JSON_CardDeck = utlJSONCardDeck_category;
 
 [System.Serializable]
 public class CardSystemOwnInfo

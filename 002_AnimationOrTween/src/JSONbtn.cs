@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 [System.Serializable]
 public class JSONbtn : JSON_link_base
@@ -62,7 +63,7 @@ public class JSONbtn : JSON_link_base
 		{
 			if (!string.IsNullOrEmpty(obj.source))
 			{
-				UIAtlas.Sprite[] spriteList = slicedSprite.atlas.spriteList;
+				List<UIAtlas.Sprite> spriteList = slicedSprite.atlas.spriteList;
 				// There is no break, so if several sprites share the name, the last one wins.
 				foreach (UIAtlas.Sprite sprite in spriteList)
 				{

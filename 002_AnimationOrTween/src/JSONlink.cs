@@ -18,6 +18,13 @@ public class JSONlink
 		OPEN_BROWSER = 7,	//ブラウザで指定したURLを開く
 		OPEN_BROWSER_DIRECT = 8,	//ブラウザで指定したURLを直接開く
 		USERGRADE_UP = 9,	//lvがあがったら出てくるやつ
+		OPEN_ROOT = 10,
+		D_SHIFT = 11,
+		D_DLG = 12,
+		D_SVFORM = 13,
+		R_LINK = 14,
+		D_LINK = 15,
+		D_UNIQUE_EV = 16,
 	};
 
 	/// <summary>

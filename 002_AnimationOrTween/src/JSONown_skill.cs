@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using pjkDeck;
 
 /// <summary>
 /// Builds the owned-skill list only after each entry has made its own data in onPostLoadScene, so

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using pjkDeck;
 
 /// <summary>
 /// Replaces the composite selection with the card ids sent by the server.

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using pjkDeck;
 
 /// <summary>
 /// Skill data from the server; onPostLoadScene must run before getDeckDataSkill, which otherwise

@@ -1,5 +1,4 @@
 using UnityEngine;
-using pjkDeckDataCard = pjkDeckSystemData.pjkDeckDataCard;
 
 /// <summary>
 /// Auto-selection screen: loads the chosen base card and option checkboxes, then waits for the

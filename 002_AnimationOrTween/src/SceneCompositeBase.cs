@@ -1,5 +1,4 @@
 using UnityEngine;
-using pjkDeckDataCard = pjkDeckSystemData.pjkDeckDataCard;
 
 /// <summary>
 /// Shared base for the strengthen screens: navigation target, input lock, back history, campaign

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using pjkDeckDataCard = pjkDeckSystemData.pjkDeckDataCard;
 	
 /// <summary>
 /// Confirmation screen: shows base and material cards, cost against coins held, warnings on

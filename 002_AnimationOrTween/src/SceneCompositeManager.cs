@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using JSONData;
-using Database;
 
 /// <summary>
 /// Top fusion screen: shows the base card and the chosen materials, keeps the saved base id in step
@@ -339,7 +337,7 @@ public class SceneCompositeManager : SceneCompositeBase
 			return;
 		}
 		CompositeManager.enmErrorType error_type = CompositeManager.checkErrorLv();
-		if( error_type != CompositeManager.enmErrorType.None ){
+		if( error_type != CompositeManager.enmErrorType.err_none ){
 			CompositeManager.setErrorWindow( error_type );
 			return;
 		}

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using JSONData;
-using Database;
 
 /// <summary>
 /// Manual material screen: the player checks materials (only one at a time in evolution mode), sees

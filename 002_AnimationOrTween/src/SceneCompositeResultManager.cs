@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System;
-using JSONData;
-using Database;
 
 /// <summary>
 /// Result screen: plays the sound, sets up the continue link for fusion or evolution, and blocks

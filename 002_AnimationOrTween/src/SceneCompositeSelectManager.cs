@@ -1,7 +1,5 @@
 using UnityEngine;
 using System;
-using JSONData;
-using Database;
 
 /// <summary>
 /// Base card select screen: lists cards with the saved sort choice and saves the chosen base id.
@@ -137,7 +135,7 @@ public class SceneCompositeSelectManager : SceneCompositeBase
 					if( !_isEvolution ){
 						//ベースカード指定可能かどうか
 						CompositeManager.enmErrorType error_type = CompositeManager.checkErrorLv( card );
-						if( error_type != CompositeManager.enmErrorType.None ){
+						if( error_type != CompositeManager.enmErrorType.err_none ){
 							CompositeManager.setErrorWindow( error_type );
 							return ;
 						}

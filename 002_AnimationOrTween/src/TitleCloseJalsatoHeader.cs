@@ -1,4 +1,3 @@
-using Jalsato.Unity;
 
 [UnityEngine.AddComponentMenu( "PJK/UI(System)/GREEヘッダ閉じ" )]
 public class TitleCloseJalsatoHeader : UnityEngine.MonoBehaviour

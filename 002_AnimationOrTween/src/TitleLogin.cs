@@ -1,5 +1,4 @@
 using System;
-using Jalsato.Unity;
 
 /// <summary>
 /// Login.

@@ -17,6 +17,8 @@ public class utlVirtualAreaAnimation : MonoBehaviour {
 		OUT,
 		IDLE,
 		ACTIVE,
+		INFO_CALL,
+		INFO_HIDE,
 		Length
 	};
 
