@@ -712,7 +712,7 @@ public class pjkGachaProduct : MonoBehaviour
 		{
 			FileManager fm = FileManager._instance;
 
-			if(fm.error!=ERROR_TYPE.NONE)
+			if(fm.error!=FileManager.ERROR.NONE)
 			{
 				return;
 			}
