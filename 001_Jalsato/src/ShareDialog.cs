@@ -209,6 +209,21 @@ namespace Jalsato
 		}
 
 		/// <summary>
+		/// Show dialog; with capture, a capture of the screen is its image.
+		/// </summary>
+		public static void Show(Hashtable parameters, bool capture, Action<string> onOpened, Action<string> onClosed)
+		{
+			var dialog = new ShareDialog{ parameters = parameters};
+			if (capture) {
+				dialog.CaptureScreen(delegate(bool done) {
+					dialog.Show(onOpened, onClosed);
+				});
+			} else {
+				dialog.Show(onOpened, onClosed);
+			}
+		}
+
+		/// <summary>
 		/// Dismiss dialog.
 		/// </summary>
 		public static void Dismiss()

@@ -61,6 +61,7 @@ public class GeneralResourceFile
 		_isDone		= false;
 		_needCache = false;
 		_name		=	name;
+		_localName	=	Path.GetFileName( _name );
 		
 		initRequest( source );
 	}

@@ -96,7 +96,7 @@ public class JSONback_register : JSONbase
 		{
 			return name;
 		}
-		Regex regex = new Regex(JSONlink._gKPIKeyName + "&=[^&]*");
+		Regex regex = new Regex("&" + JSONlink._gKPIKeyName + "=[^&]*");
 		string str = regex.Replace(name, string.Empty);
 		if (!string.IsNullOrEmpty(objectName))
 		{

@@ -13,6 +13,7 @@ public class SceneTitle : MonoBehaviour
 
 	private static readonly string _gMenuName = "title_menu";					//!< タイトルメニュー.
 	private static readonly string _gAnnounceName = "title_window_announce";	//!< 告知ウィンドウ.
+	private static readonly string _gFirstAction = "scn_mypage";				//!< ゲームサーバーの最初のアクション.
 
 	private UIButtonMessage _startButton;		//!< スタートボタン.
 	private UILabel _startLabel;				//!< スタートボタンの文言.
@@ -27,6 +28,12 @@ public class SceneTitle : MonoBehaviour
 		SystemBoot.init();
 		FileDaemon.createDaemon();
 		SystemBackButton.init();
+
+		// ゲームに入るリンク
+		JSONlink link = new JSONlink();
+		link.type = (int)JSONlink.TYPE.JUMP;
+		link.action = _gFirstAction;
+		GetComponent<TitleUILogin>()._link = link;
 
 		// The buttons send to this object, which holds TitleUILogin.
 		_startButton = createView( _gMenuName ).GetComponentInChildren<UIButtonMessage>();

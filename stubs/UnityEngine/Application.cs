@@ -59,7 +59,7 @@ namespace UnityEngine
 
 		public static bool CanStreamedLevelBeLoaded(string levelName)
 		{
-			return true;
+			return Engine.BuiltInLevels.Contains(levelName) || Engine.s_bundleLevels.Contains(levelName);
 		}
 
 		public static void LoadLevel(string name)

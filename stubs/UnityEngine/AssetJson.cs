@@ -52,7 +52,8 @@ namespace UnityEngine
 				case "TextAsset":
 					return new TextAsset { name = name, m_bytes = Encoding.UTF8.GetBytes(Str(e, "text") ?? "") };
 				case "Scene":
-					return null;	// scenes are named, not stored: LoadLevel makes an empty one
+					Engine.s_bundleLevels.Add(name);	// scenes are named, not stored: LoadLevel makes an empty one
+					return null;
 			}
 			Type t = type == null ? null : TypeFinder.Find(type);
 			if (t == null || !typeof(Object).IsAssignableFrom(t) || typeof(Component).IsAssignableFrom(t))

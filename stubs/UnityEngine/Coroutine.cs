@@ -1,4 +1,4 @@
-// Stand-in for Unity 4's coroutine types (UnityEngine): YieldInstruction, WaitForSeconds, Coroutine
+// Stand-in for Unity 4's coroutine types (UnityEngine): YieldInstruction, WaitForSeconds, WaitForEndOfFrame, Coroutine
 // and AsyncOperation, with the runner that resumes coroutines once per frame.
 using System;
 using System.Collections;
@@ -19,6 +19,11 @@ namespace UnityEngine
 		{
 			m_seconds = seconds;
 		}
+	}
+
+	// Resumes after the frame; the stand-in draws nothing, so that is the next frame's coroutine pass.
+	public sealed class WaitForEndOfFrame : YieldInstruction
+	{
 	}
 
 	public sealed class Coroutine : YieldInstruction

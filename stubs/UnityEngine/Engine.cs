@@ -34,6 +34,12 @@ namespace UnityEngine
 
 		public static bool QuitRequested { get; internal set; }
 
+		// The levels built into the player (Unity's build settings); the host names them.
+		public static readonly HashSet<string> BuiltInLevels = new HashSet<string>();
+
+		// Levels that a loaded asset bundle holds.
+		internal static readonly HashSet<string> s_bundleLevels = new HashSet<string>();
+
 		// Every GameObject in the scene (active or not), in creation order.
 		public static IEnumerable<GameObject> AllObjects
 		{
@@ -112,6 +118,7 @@ namespace UnityEngine
 			Application.s_loadedLevelName = "";
 			LastOpenedURL = null;
 			QuitRequested = false;
+			s_bundleLevels.Clear();
 			Resources.ClearCache();
 		}
 

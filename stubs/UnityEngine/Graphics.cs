@@ -112,6 +112,16 @@ namespace UnityEngine
 			filterMode = FilterMode.Bilinear;
 		}
 
+		// Reads the screen into the texture; the stand-in keeps no pixels, so nothing changes.
+		public void ReadPixels(Rect source, int destX, int destY)
+		{
+		}
+
+		// Uploads changed pixels; nothing to do in the stand-in.
+		public void Apply()
+		{
+		}
+
 		// A valid PNG of the texture's size, every pixel opaque white (the stand-in keeps no pixels).
 		public byte[] EncodeToPNG()
 		{
@@ -256,5 +266,6 @@ namespace UnityEngine
 		public static float fogDensity { get; set; }
 		public static float fogStartDistance { get; set; }
 		public static float fogEndDistance { get; set; }
+		public static Color ambientLight { get; set; }
 	}
 }

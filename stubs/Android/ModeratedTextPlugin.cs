@@ -1,0 +1,48 @@
+// Stand-in for the SDK's Java class net.jalsato.asdk.unity.ModeratedTextPlugin: the platform's
+// store of user-typed texts under moderation. A text is kept under a new id and the answer
+// {"textId": id} reaches the receiver on the next frame ("guid:json" on OnSuccess); an empty text
+// is refused (OnFailure).
+using System.Collections.Generic;
+using System.Text.Json;
+using com.unity3d.player;
+
+namespace net.jalsato.asdk.unity
+{
+	public class ModeratedTextPlugin
+	{
+		private static readonly ModeratedTextPlugin _instance = new ModeratedTextPlugin();
+
+		private readonly Dictionary<string, string> _texts = new Dictionary<string, string>();
+		private int _lastId;
+
+		public static ModeratedTextPlugin getInstance()
+		{
+			return _instance;
+		}
+
+		public void create(string receiverName, string guid, string text)
+		{
+			int generation = UnityPlayer.listen();
+			if (string.IsNullOrEmpty(text))
+			{
+				UnityPlayer.send(generation, receiverName, "OnFailure", guid + ":" + JsonSerializer.Serialize("empty text"), 1);
+				return;
+			}
+			_lastId++;
+			string textId = _lastId.ToString();
+			_texts[textId] = text;
+			Dictionary<string, string> answer = new Dictionary<string, string>();
+			answer["textId"] = textId;
+			UnityPlayer.send(generation, receiverName, "OnSuccess", guid + ":" + JsonSerializer.Serialize(answer), 1);
+		}
+
+		/// <summary>
+		/// Stand-in entry point: the text kept under the id, or null.
+		/// </summary>
+		public string getText(string textId)
+		{
+			string text;
+			return _texts.TryGetValue(textId, out text) ? text : null;
+		}
+	}
+}
