@@ -34,6 +34,9 @@ namespace UnityEngine
 
 		public static bool QuitRequested { get; internal set; }
 
+		// Called with the root of each level as it loads: a level's content is the host's to make.
+		public static event Action<GameObject> LevelLoaded;
+
 		// The levels built into the player (Unity's build settings); the host names them.
 		public static readonly HashSet<string> BuiltInLevels = new HashSet<string>();
 
@@ -387,7 +390,11 @@ namespace UnityEngine
 				}
 				Application.s_loadedLevelName = name;
 			}
-			new GameObject(name);
+			GameObject root = new GameObject(name);
+			if (LevelLoaded != null)
+			{
+				LevelLoaded(root);
+			}
 		}
 
 		// --- coroutines and Invoke ---

@@ -8,8 +8,7 @@ public class StartTests
 	[Fact]
 	public void StartBootsShowsTodaysNoticeAndSavesTheSystemData()
 	{
-		TestEnv.Clean();
-		StandInServer server = Host.Start();
+		StandInServer server = TestEnv.Start();
 		try
 		{
 			Engine.Run(3);

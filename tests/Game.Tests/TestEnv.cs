@@ -23,14 +23,18 @@ public static class TestEnv
 	}
 
 	/// <summary>
-	/// As at a new start of the app: no objects, no files, no saved data in memory, SystemBoot.init
-	/// not run yet.
+	/// As at a new start of the app: no objects, no files, no saved data or resident bundles in
+	/// memory, SystemBoot.init not run yet.
 	/// </summary>
 	public static void Clean()
 	{
 		Engine.Reset();
 		typeof(SystemBoot).GetField("_gIsInited", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 		typeof(SystemGlobalData).GetField("_systemData", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new SystemGlobalData());
+		foreach (Type resident in new Type[] { typeof(SoundResident), typeof(SystemLoadTips), typeof(utlUIResidentAtras) })
+		{
+			resident.GetField("_setupedVersion", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, int.MinValue);
+		}
 		Directory.CreateDirectory(CachePath);
 		foreach (string file in Directory.GetFiles(CachePath))
 		{
@@ -48,6 +52,7 @@ public static class TestEnv
 		JSONback_register.clear();
 		SystemError.resetErrorCount();
 		SceneCommonRequest.clearEnableInput();
+		SceneCommonRequest._gUserID = 0;
 		net.jalsato.asdk.unity.AuthorizerPlugin.reset();
 		net.jalsato.asdk.unity.WalletPlugin.reset();
 		return Host.Start();
