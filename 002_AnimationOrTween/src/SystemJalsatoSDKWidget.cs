@@ -11,7 +11,7 @@ public class SystemJalsatoSDKWidget : MonoBehaviour
 	// Use this for initialization
 	void Start() 
 	{
-
+		runWidget();
 	}
 	
 	// Update is called once per frame

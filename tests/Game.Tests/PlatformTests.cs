@@ -264,4 +264,110 @@ public class PlatformTests
 			server.Stop();
 		}
 	}
+
+	[Fact]
+	public void TypedTextGoesThroughModerationAndOnlyItsIdIsSent()
+	{
+		StandInServer server = TestEnv.Start();
+		try
+		{
+			TestEnv.Screen("btn_post", "lbl_comment", "lbl_name", "lbl_next_title");
+			GameObject post = GameObject.Find("btn_post");
+			post.AddComponent<utlUIButtonProc>();
+			SystemJalsatoSDKModerateText moderate = post.AddComponent<SystemJalsatoSDKModerateText>();
+			moderate._targetLink = post.AddComponent<utlUILink>();
+			moderate._targetLabels = new UILabel[] { GameObject.Find("lbl_comment").GetComponent<UILabel>(), GameObject.Find("lbl_name").GetComponent<UILabel>() };
+			moderate._targetInput = new utlUIInput[2];
+			moderate._setParams = new string[] { "comment", "name" };
+			for (int i = 0; i < 2; i++)
+			{
+				moderate._targetLabels[i].text = "入力";
+				moderate._targetInput[i] = moderate._targetLabels[i].gameObject.AddComponent<utlUIInput>();
+				moderate._targetInput[i].label = moderate._targetLabels[i];
+			}
+			TestEnv.Request("scn_comment");
+
+			moderate._targetInput[0].SendMessage("OnInput", "よろしく");
+			post.SendMessage("TriggerModerateText");
+			TestEnv.RunUntil(() => TestEnv.Requests(server, "scn_next=true") == 1);
+			TestEnv.Settle();
+			string sent = TestEnv.LastRequest(server);
+			string id = moderate._targetLink._link.getParam("comment");
+			Assert.Equal("入力よろしく", ModeratedTextPlugin.getInstance().getText(id));
+			Assert.Contains("&comment=" + id, sent);
+			Assert.DoesNotContain("%e3", sent.ToLowerInvariant().Substring(sent.IndexOf("&comment=")));
+		}
+		finally
+		{
+			server.Stop();
+		}
+	}
+
+	[Fact]
+	public void SignedRequestReachesTheServerAndItsResultComesBack()
+	{
+		StandInServer server = TestEnv.Start();
+		try
+		{
+			SystemJalsatoSDKSignRequest request = new SystemJalsatoSDKSignRequest("scn_mypage=true&x=1");
+			TestEnv.RunUntil(() => request._isDone);
+			Assert.False(request._hasErrro);
+			Assert.Contains("\"token\": \"tk1\"", request._result);
+			Assert.Equal(1, TestEnv.Requests(server, "scn_mypage=true"));
+
+			SystemJalsatoSDKSignRequest missing = new SystemJalsatoSDKSignRequest("scn_missing=true");
+			TestEnv.RunUntil(() => missing._isDone);
+			Assert.True(missing._hasErrro);
+		}
+		finally
+		{
+			server.Stop();
+		}
+	}
+
+	[Fact]
+	public void NotificationsFollowTheReplyAndTheSavedOption()
+	{
+		StandInServer server = TestEnv.Start();
+		try
+		{
+			Assert.True(JalsatoPlatformSettingsPlugin.getInstance().getNotificationEnabled());
+			LocalNotificationPlugin.getInstance().scheduled.Clear();
+			TestEnv.Request("scn_notice");
+			Assert.True(LocalNotificationPlugin.getInstance().scheduled.ContainsKey(3));
+
+			LocalNotificationPlugin.getInstance().scheduled.Clear();
+			SystemGlobalData.instance.option._data._notify = false;
+			TestEnv.Request("scn_notice");
+			Assert.False(LocalNotificationPlugin.getInstance().scheduled.ContainsKey(3));
+		}
+		finally
+		{
+			server.Stop();
+		}
+	}
+
+	[Fact]
+	public void WidgetShowsWhenJumpsAreAllowedAndCloses()
+	{
+		StandInServer server = TestEnv.Start();
+		try
+		{
+			new GameObject("widget").AddComponent<SystemJalsatoSDKWidget>();
+			SceneCommonRequest.lockEnableInput();
+			Engine.Run(3);
+			Assert.False(WidgetPlugin.getInstance().isShowing());
+			SceneCommonRequest.unlockEnableInput();
+			Engine.Run(3);
+			Assert.True(WidgetPlugin.getInstance().isShowing());
+
+			new GameObject("header_close").AddComponent<TitleCloseJalsatoHeader>().SendMessage("OnClick");
+			Engine.Run(3);
+			Assert.False(WidgetPlugin.getInstance().isShowing());
+		}
+		finally
+		{
+			server.Stop();
+		}
+	}
 }
