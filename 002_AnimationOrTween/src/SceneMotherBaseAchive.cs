@@ -21,25 +21,7 @@ public class SceneMotherBaseAchive : MonoBehaviour
 			return;
 		}
 
-		_list = new JSONachieve_info[list.Length];
-		for (int i = 0; i < list.Length; i++)
-		{
-			if (list[i] == null)
-			{
-				continue;
-			}
-			JSONachieve_info data = new JSONachieve_info();
-			data.plant_sign		= list[i].plant_sign;
-			data.plant_no		= list[i].plant_no;
-			data.plant_name		= list[i].plant_name;
-			data.desc			= list[i].desc;
-			data.progress_desc	= list[i].progress_desc;
-			data.progress_type	= list[i].progress_type;
-			data.progress		= list[i].progress;
-			data.bonus			= list[i].bonus;
-			data.is_complete	= list[i].is_complete;
-			_list[i] = data;
-		}
+		_list = SceneMotherBaseData.copyList(list);
 
 		repositionList();
 	}

@@ -7,15 +7,20 @@ public static class SceneMotherBaseData
 	// 受け取った実績リスト(サーバーの並び順)
 	public static JSONachieve_info[]	_achieveList = null ;
 
-	// 実績リストを保存(JSON の値を別のオブジェクトにコピーする)
+	// 実績リストを保存
 	public static void createData( JSONachieve_info[] list )
 	{
 		if( list == null )
 		{
 			return ;
 		}
+		_achieveList = copyList( list ) ;
+	}
 
-		_achieveList = new JSONachieve_info[ list.Length ] ;
+	// JSON の値を別のオブジェクトにコピーする
+	public static JSONachieve_info[] copyList( JSONachieve_info[] list )
+	{
+		JSONachieve_info[] copied = new JSONachieve_info[ list.Length ] ;
 		for( int i = 0 ; i < list.Length ; i++ )
 		{
 			if( list[i] == null )
@@ -32,7 +37,8 @@ public static class SceneMotherBaseData
 			data.progress		= list[i].progress ;
 			data.bonus			= list[i].bonus ;
 			data.is_complete	= list[i].is_complete ;
-			_achieveList[i] = data ;
+			copied[i] = data ;
 		}
+		return copied ;
 	}
 }
