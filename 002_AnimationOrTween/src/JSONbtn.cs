@@ -91,7 +91,7 @@ public class JSONbtn : JSON_link_base
 		{
 			// Action 5 disables every behaviour on the object, and any other action enables them;
 			// only behaviours in the wrong state are written.
-			if ((!monoBehaviour.enabled || obj.action != 5) && (monoBehaviour.enabled || obj.action == 5))
+			if ((monoBehaviour.enabled || obj.action != 5) && (!monoBehaviour.enabled || obj.action == 5))
 			{
 				monoBehaviour.enabled = obj.action != 5;
 			}

@@ -131,6 +131,7 @@ public class RequestTests
 			TestEnv.Screen("lbl_title", "lbl_hide", "lbl_hide2", "lbl_in", "lbl_out", "lbl_active", "btn_ok", "btn_off");
 			AnimationRecorder animIn = GameObject.Find("lbl_in").AddComponent<AnimationRecorder>();
 			AnimationRecorder animOut = GameObject.Find("lbl_out").AddComponent<AnimationRecorder>();
+			UIButtonMessage off = GameObject.Find("btn_off").AddComponent<UIButtonMessage>();
 			TestEnv.Request("scn_build");
 
 			Assert.Equal("ようこそ", TestEnv.Text("lbl_title"));
@@ -141,6 +142,7 @@ public class RequestTests
 			Assert.Equal(utlVirtualAreaAnimation.TYPE.OUT, animOut._type);
 			Assert.Equal("決定", TestEnv.Text("btn_ok/Label"));
 			Assert.NotNull(GameObject.Find("btn_ok").GetComponent<utlUILink>());
+			Assert.False(off.enabled);
 			Assert.Equal("こんにちは", JSONdictionary.getValue("greeting"));
 			Assert.Equal("tk_build", JSONresponseHeader._gToken);
 			Assert.NotNull(Object.FindObjectOfType(typeof(SystemJSONEvent)));
@@ -151,6 +153,7 @@ public class RequestTests
 			Assert.Equal("SHOW", TestEnv.Text("lbl_hide"));
 			Assert.False(SceneRootInfo.checkHidedByName("lbl_hide"));
 			Assert.Equal("有効", TestEnv.Text("btn_off/Label"));
+			Assert.True(off.enabled);
 			Assert.Null(Object.FindObjectOfType(typeof(SystemJSONEvent)));
 			Assert.Same(scene, GameObject.Find("UI_build"));
 			Assert.Equal("tk_refresh", JSONresponseHeader._gToken);
