@@ -50,12 +50,6 @@ namespace UnityEngine
 			get { return States.Exists(s => s.enabled); }
 		}
 
-		public bool IsPlaying(string name)
-		{
-			AnimationState s = this[name];
-			return s != null && s.enabled;
-		}
-
 		public int GetClipCount()
 		{
 			return States.Count;

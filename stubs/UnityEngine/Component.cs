@@ -127,8 +127,6 @@ namespace UnityEngine
 	{
 		internal bool m_started;
 
-		public bool useGUILayout = true;
-
 		internal override void EngineAwake()
 		{
 			Messages.Call(this, "Awake");
@@ -170,16 +168,6 @@ namespace UnityEngine
 			return Engine.StartCoroutine(this, routine, methodName);
 		}
 
-		public void StopCoroutine(string methodName)
-		{
-			Engine.StopCoroutines(this, methodName);
-		}
-
-		public void StopAllCoroutines()
-		{
-			Engine.StopCoroutines(this, null);
-		}
-
 		public void Invoke(string methodName, float time)
 		{
 			Engine.AddInvoke(this, methodName, time);
@@ -203,11 +191,6 @@ namespace UnityEngine
 		public bool IsInvoking(string methodName)
 		{
 			return Engine.IsInvoking(this, methodName);
-		}
-
-		public static void print(object message)
-		{
-			Debug.Log(message);
 		}
 	}
 }

@@ -28,7 +28,6 @@ namespace UnityEngine
 		public bool playOnAwake = true;
 		public float volume = 1f;
 		public float pitch = 1f;
-		public bool mute;
 		bool m_playing;
 		float m_time;
 
@@ -93,8 +92,6 @@ namespace UnityEngine
 		public float orthographicSize = 5f;
 		public float fieldOfView = 60f;
 		public float nearClipPlane = 0.3f;
-		public float farClipPlane = 1000f;
-
 		// The first enabled camera tagged MainCamera, else the first enabled camera.
 		public static Camera main
 		{
@@ -173,8 +170,6 @@ namespace UnityEngine
 	public class Collider : Component
 	{
 		public bool enabled = true;
-		public bool isTrigger;
-
 		// The stand-in has no physics: a ray hits nothing.
 		public bool Raycast(Ray ray, out RaycastHit hitInfo, float distance)
 		{
@@ -192,7 +187,6 @@ namespace UnityEngine
 	public sealed class ParticleEmitter : Component
 	{
 		public bool enabled = true;
-		public bool emit = true;
 	}
 
 	// Plays for its duration (forever when looping); no particles.

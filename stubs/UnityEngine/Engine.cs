@@ -98,7 +98,6 @@ namespace UnityEngine
 			CallAll("LateUpdate");
 			ProcessDestroys();
 			AsyncOperation.RunAll();
-			Input.EndFrame();
 		}
 
 		// Destroys every object (DontDestroyOnLoad ones too) and resets time, level and input.

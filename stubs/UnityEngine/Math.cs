@@ -10,10 +10,6 @@ namespace UnityEngine
 		public const float PI = (float)Math.PI;
 		public const float Deg2Rad = PI / 180f;
 		public const float Rad2Deg = 180f / PI;
-		public const float Epsilon = float.Epsilon;
-		public const float Infinity = float.PositiveInfinity;
-		public const float NegativeInfinity = float.NegativeInfinity;
-
 		public static float Abs(float f)
 		{
 			return Math.Abs(f);
@@ -58,16 +54,6 @@ namespace UnityEngine
 		public static float Round(float f)
 		{
 			return (float)Math.Round(f);
-		}
-
-		public static int CeilToInt(float f)
-		{
-			return (int)Math.Ceiling(f);
-		}
-
-		public static int FloorToInt(float f)
-		{
-			return (int)Math.Floor(f);
 		}
 
 		public static int RoundToInt(float f)
@@ -131,13 +117,6 @@ namespace UnityEngine
 		{
 			return a + (b - a) * Clamp01(t);
 		}
-
-		// True when the two values differ by less than a relative millionth.
-		public static bool Approximately(float a, float b)
-		{
-			float tolerance = Max(1e-6f * Max(Abs(a), Abs(b)), Epsilon * 8f);
-			return Abs(b - a) < tolerance;
-		}
 	}
 
 	public struct Vector2
@@ -159,16 +138,6 @@ namespace UnityEngine
 		public static Vector2 one
 		{
 			get { return new Vector2(1f, 1f); }
-		}
-
-		public static Vector2 up
-		{
-			get { return new Vector2(0f, 1f); }
-		}
-
-		public static Vector2 right
-		{
-			get { return new Vector2(1f, 0f); }
 		}
 
 		public float sqrMagnitude
@@ -212,23 +181,6 @@ namespace UnityEngine
 		public static Vector2 Scale(Vector2 a, Vector2 b)
 		{
 			return new Vector2(a.x * b.x, a.y * b.y);
-		}
-
-		public static float Dot(Vector2 a, Vector2 b)
-		{
-			return a.x * b.x + a.y * b.y;
-		}
-
-		public static float Distance(Vector2 a, Vector2 b)
-		{
-			return (a - b).magnitude;
-		}
-
-		// t is clamped to [0, 1].
-		public static Vector2 Lerp(Vector2 a, Vector2 b, float t)
-		{
-			t = Mathf.Clamp01(t);
-			return new Vector2(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t);
 		}
 
 		public static Vector2 operator +(Vector2 a, Vector2 b)
@@ -348,19 +300,9 @@ namespace UnityEngine
 			get { return new Vector3(1f, 0f, 0f); }
 		}
 
-		public static Vector3 left
-		{
-			get { return new Vector3(-1f, 0f, 0f); }
-		}
-
 		public static Vector3 forward
 		{
 			get { return new Vector3(0f, 0f, 1f); }
-		}
-
-		public static Vector3 back
-		{
-			get { return new Vector3(0f, 0f, -1f); }
 		}
 
 		public float sqrMagnitude
@@ -419,11 +361,6 @@ namespace UnityEngine
 				a.y * b.z - a.z * b.y,
 				a.z * b.x - a.x * b.z,
 				a.x * b.y - a.y * b.x);
-		}
-
-		public static float Distance(Vector3 a, Vector3 b)
-		{
-			return (a - b).magnitude;
 		}
 
 		// t is clamped to [0, 1].
@@ -585,66 +522,6 @@ namespace UnityEngine
 		public static float Dot(Quaternion a, Quaternion b)
 		{
 			return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
-		}
-
-		// Angle in degrees between two rotations.
-		public static float Angle(Quaternion a, Quaternion b)
-		{
-			float d = Math.Min(Math.Abs(Dot(a, b)), 1f);
-			if (d > 1f - 1e-6f)
-			{
-				return 0f;
-			}
-			return (float)(Math.Acos(d) * 2.0 * Mathf.Rad2Deg);
-		}
-
-		// Spherical interpolation along the shorter way; t is clamped to [0, 1].
-		public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
-		{
-			t = Mathf.Clamp01(t);
-			double d = Dot(a, b);
-			if (d < 0.0)
-			{
-				b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
-				d = -d;
-			}
-			double wa;
-			double wb;
-			if (d > 0.9995)
-			{
-				// Nearly the same rotation: a straight blend is exact enough.
-				wa = 1.0 - t;
-				wb = t;
-			}
-			else
-			{
-				double theta = Math.Acos(d);
-				double s = Math.Sin(theta);
-				wa = Math.Sin((1.0 - t) * theta) / s;
-				wb = Math.Sin(t * theta) / s;
-			}
-			Quaternion q = new Quaternion(
-				(float)(a.x * wa + b.x * wb),
-				(float)(a.y * wa + b.y * wb),
-				(float)(a.z * wa + b.z * wb),
-				(float)(a.w * wa + b.w * wb));
-			return Normalized(q);
-		}
-
-		// Straight blend of the components, normalised; t is clamped to [0, 1].
-		public static Quaternion Lerp(Quaternion a, Quaternion b, float t)
-		{
-			t = Mathf.Clamp01(t);
-			if (Dot(a, b) < 0f)
-			{
-				b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
-			}
-			Quaternion q = new Quaternion(
-				a.x + (b.x - a.x) * t,
-				a.y + (b.y - a.y) * t,
-				a.z + (b.z - a.z) * t,
-				a.w + (b.w - a.w) * t);
-			return Normalized(q);
 		}
 
 		// Applies b first, then a.
@@ -851,11 +728,6 @@ namespace UnityEngine
 			}
 		}
 
-		public static Matrix4x4 zero
-		{
-			get { return new Matrix4x4(); }
-		}
-
 		public float this[int row, int column]
 		{
 			get
@@ -918,29 +790,6 @@ namespace UnityEngine
 			m.m20 = cx.z; m.m21 = cy.z; m.m22 = cz.z; m.m23 = pos.z;
 			m.m33 = 1f;
 			return m;
-		}
-
-		// Full transform of a point, with the projective divide.
-		public Vector3 MultiplyPoint(Vector3 v)
-		{
-			float px = m00 * v.x + m01 * v.y + m02 * v.z + m03;
-			float py = m10 * v.x + m11 * v.y + m12 * v.z + m13;
-			float pz = m20 * v.x + m21 * v.y + m22 * v.z + m23;
-			float pw = m30 * v.x + m31 * v.y + m32 * v.z + m33;
-			if (pw != 0f && pw != 1f)
-			{
-				return new Vector3(px / pw, py / pw, pz / pw);
-			}
-			return new Vector3(px, py, pz);
-		}
-
-		// Affine transform of a point (bottom row ignored).
-		public Vector3 MultiplyPoint3x4(Vector3 v)
-		{
-			return new Vector3(
-				m00 * v.x + m01 * v.y + m02 * v.z + m03,
-				m10 * v.x + m11 * v.y + m12 * v.z + m13,
-				m20 * v.x + m21 * v.y + m22 * v.z + m23);
 		}
 
 		// Transforms a direction: the translation is not applied.
@@ -1012,31 +861,6 @@ namespace UnityEngine
 			get { return new Color(1f, 0f, 0f, 1f); }
 		}
 
-		public static Color green
-		{
-			get { return new Color(0f, 1f, 0f, 1f); }
-		}
-
-		public static Color blue
-		{
-			get { return new Color(0f, 0f, 1f, 1f); }
-		}
-
-		public static Color yellow
-		{
-			get { return new Color(1f, 0.92156863f, 0.015686275f, 1f); }
-		}
-
-		public static Color cyan
-		{
-			get { return new Color(0f, 1f, 1f, 1f); }
-		}
-
-		public static Color magenta
-		{
-			get { return new Color(1f, 0f, 1f, 1f); }
-		}
-
 		public static Color gray
 		{
 			get { return new Color(0.5f, 0.5f, 0.5f, 1f); }
@@ -1045,11 +869,6 @@ namespace UnityEngine
 		public static Color grey
 		{
 			get { return new Color(0.5f, 0.5f, 0.5f, 1f); }
-		}
-
-		public static Color clear
-		{
-			get { return new Color(0f, 0f, 0f, 0f); }
 		}
 
 		// t is clamped to [0, 1].
@@ -1164,42 +983,6 @@ namespace UnityEngine
 		{
 			get { return _height; }
 			set { _height = value; }
-		}
-
-		public float xMin
-		{
-			get { return _x; }
-		}
-
-		public float yMin
-		{
-			get { return _y; }
-		}
-
-		public float xMax
-		{
-			get { return _x + _width; }
-		}
-
-		public float yMax
-		{
-			get { return _y + _height; }
-		}
-
-		public Vector2 center
-		{
-			get { return new Vector2(_x + _width * 0.5f, _y + _height * 0.5f); }
-		}
-
-		// Minimum edges inclusive, maximum edges exclusive.
-		public bool Contains(Vector2 point)
-		{
-			return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
-		}
-
-		public bool Contains(Vector3 point)
-		{
-			return Contains(new Vector2(point.x, point.y));
 		}
 
 		public static bool operator ==(Rect a, Rect b)

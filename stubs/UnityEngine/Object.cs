@@ -34,11 +34,6 @@ namespace UnityEngine
 			m_name = value ?? "";
 		}
 
-		public int GetInstanceID()
-		{
-			return m_id;
-		}
-
 		public override string ToString()
 		{
 			return name + " (" + GetType().FullName + ")";

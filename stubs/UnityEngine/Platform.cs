@@ -72,7 +72,6 @@ namespace UnityEngine
 	{
 		static readonly HashSet<KeyCode> s_pressed = new HashSet<KeyCode>();	// pressed for the next frame
 		static readonly HashSet<KeyCode> s_down = new HashSet<KeyCode>();
-		static readonly HashSet<KeyCode> s_up = new HashSet<KeyCode>();
 		static Gyroscope s_gyro = new Gyroscope();
 
 		internal static void Press(KeyCode k)
@@ -82,43 +81,21 @@ namespace UnityEngine
 
 		internal static void BeginFrame()
 		{
-			s_up.Clear();
-			s_up.UnionWith(s_down);
 			s_down.Clear();
 			s_down.UnionWith(s_pressed);
 			s_pressed.Clear();
-		}
-
-		internal static void EndFrame()
-		{
 		}
 
 		internal static void Reset()
 		{
 			s_pressed.Clear();
 			s_down.Clear();
-			s_up.Clear();
 			s_gyro = new Gyroscope();
 		}
 
 		public static bool GetKeyDown(KeyCode key)
 		{
 			return s_down.Contains(key);
-		}
-
-		public static bool GetKey(KeyCode key)
-		{
-			return s_down.Contains(key);
-		}
-
-		public static bool GetKeyUp(KeyCode key)
-		{
-			return s_up.Contains(key);
-		}
-
-		public static bool GetMouseButton(int button)
-		{
-			return false;
 		}
 
 		public static bool GetMouseButtonDown(int button)
@@ -244,11 +221,6 @@ namespace UnityEngine
 		{
 			get { return m_direction; }
 			set { m_direction = value.normalized; }
-		}
-
-		public Vector3 GetPoint(float distance)
-		{
-			return m_origin + m_direction * distance;
 		}
 	}
 

@@ -199,26 +199,6 @@ namespace UnityEngine
 			return m_children.ToArray().GetEnumerator();
 		}
 
-		public void DetachChildren()
-		{
-			foreach (Transform c in m_children.ToArray())
-			{
-				c.parent = null;
-			}
-		}
-
-		public bool IsChildOf(Transform parent)
-		{
-			for (Transform t = this; !ReferenceEquals(t, null); t = t.m_parent)
-			{
-				if (ReferenceEquals(t, parent))
-				{
-					return true;
-				}
-			}
-			return false;
-		}
-
 		public Vector3 TransformPoint(Vector3 position)
 		{
 			Vector3 p = m_localPosition + m_localRotation * Vector3.Scale(position, m_localScale);
@@ -235,11 +215,6 @@ namespace UnityEngine
 		public Vector3 TransformDirection(Vector3 direction)
 		{
 			return rotation * direction;
-		}
-
-		public void Translate(Vector3 translation, Space relativeTo = Space.Self)
-		{
-			position = position + (relativeTo == Space.Self ? TransformDirection(translation) : translation);
 		}
 
 		public void Rotate(Vector3 eulerAngles, Space relativeTo = Space.Self)
