@@ -31,7 +31,6 @@ public class SoundSE : MonoBehaviour
 			if( _gSEList[0] != null )
 			{
 				UnityEngine.Object.DestroyImmediate( _gSEList[0] );
-				_gSEList.RemoveAt( 0 );
 			}
 		}
 	}
