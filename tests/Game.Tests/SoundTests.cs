@@ -183,7 +183,6 @@ public class SoundTests
 			TestEnv.Follow("scn_sound_bgm");
 			TestEnv.Follow("scn_sound_voice");
 			SE(SystemSound.enmPrefabsSE.se_enter).playSound();
-			Engine.Run(30);
 			Assert.Null(Find("_bgm_1"));
 			Assert.Null(Find("_voice_0"));
 			Assert.Null(Find("SE(se_enter)"));
