@@ -344,6 +344,7 @@ public class CardComponentList : MonoBehaviour
                     }
                     
                     cell.Data = _sortList[src_index];
+                    cell.gameObject.SetActiveRecursively(true);
                     cell.setCheckBoxFlag(_sortList[src_index].check_flag);
                     // Forces the cell to load the picture of its new card.
                     cell.loadTextureFlg = false;

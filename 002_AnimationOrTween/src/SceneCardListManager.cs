@@ -29,7 +29,15 @@ public class SceneCardListManager : MonoBehaviour {
 	// Update is called once per frame
 	//
 	private void Update () {
-		// Nothing runs while a load is in progress, including the one-time setup.
+		//
+		// 遷移先の表示を上げる(最後のロード)
+		//
+		if(_initLoadSetting == false && SceneCommonRequest._isLoading == true){
+			CompositeManager.setActive(_card_detail_name , false);
+			_initLoadSetting = true;
+		}
+		
+		// Nothing else runs while a load is in progress, including the one-time setup.
 		if(SceneCommonRequest._isLoading){
 			return;
 		}
@@ -44,14 +52,6 @@ public class SceneCardListManager : MonoBehaviour {
 			if(InitLeaderSetting() == true){
 				CompositeManager.setInAnimation(base.gameObject.transform.parent.name);
 			}
-		}
-		
-		//
-		// 遷移先の表示を上げる(最後のロード)
-		//
-		if(_initLoadSetting == false && SceneCommonRequest._isLoading == true){
-			CompositeManager.setActive(_card_detail_name , false);
-			_initLoadSetting = true;
 		}
 		
 		// After the list repositions its cells, each cell's leader button is refreshed once.
@@ -102,7 +102,7 @@ public class SceneCardListManager : MonoBehaviour {
 		GameObject card_list_obj = CompositeManager.getTargetObject("card_list_list");
 		if(card_list_obj != null){
 			_cardList.Clear();
-			CardComponentData[] datas = card_list_obj.GetComponentsInChildren<CardComponentData>();
+			CardComponentData[] datas = card_list_obj.GetComponentsInChildren<CardComponentData>(true);
 			for(int this_index = 0 ; this_index < datas.Length ; this_index++){
 				_cardList.Add(datas[this_index]);
 			}
