@@ -311,6 +311,7 @@ public class pjkDeckComponentSkillDeckArea : MonoBehaviour {
 				}
 				else if (card.level < _slot.opened_level) {
 					_o = Instantiate(lockObj) as GameObject;
+					_o.SetActiveRecursively(true);
 					_isLock = true;
 					UILabel label = _o.GetComponentInChildren<UILabel>();
 					if (label != null)
@@ -333,6 +334,7 @@ public class pjkDeckComponentSkillDeckArea : MonoBehaviour {
 			{
 				continue;
 			}
+			_o.SetActiveRecursively(true);
 			_o.transform.parent = gameObject.transform;
 			// The slot number prefix keeps each instance name unique and in slot order.
 			_o.name = k + "_" + _o.name;

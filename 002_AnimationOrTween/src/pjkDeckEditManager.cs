@@ -271,7 +271,7 @@ public class pjkDeckEditManager : MonoBehaviour {
 		if( cam ) cam.enabled = state;
 		
 		BoxCollider box = _ui_root_camera.GetComponent<BoxCollider>();
-		if( box ) cam.enabled = state;
+		if( box ) box.enabled = state;
 	}
 	
 	// OnDestroy

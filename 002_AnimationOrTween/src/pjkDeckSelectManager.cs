@@ -271,7 +271,7 @@ public class pjkDeckSelectManager : MonoBehaviour {
 		if( cam ) cam.enabled = state;
 		
 		BoxCollider box = _ui_root_camera.GetComponent<BoxCollider>();
-		if( box ) cam.enabled = state;
+		if( box ) box.enabled = state;
 		
 		// sort_windows on root camera
 		if (_ui_deck_select_sort_anchor && _ui_deck_select_sort_anchor.active) {
