@@ -269,7 +269,7 @@ public class pjkDeckComponentSkillDeckArea : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Inactive children are included so hidden slot objects from the last build are destroyed too.
+	/// Inactive children are included so slot objects from the last build are destroyed even while hidden.
 	/// </summary>
 	private void destoryDeckSkillObject ()
 	{
