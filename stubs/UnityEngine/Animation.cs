@@ -354,8 +354,23 @@ namespace UnityEngine
 	public sealed class AnimationClip : Object
 	{
 		internal List<AnimationEvent> m_events = new List<AnimationEvent>();
+		float m_length;
 
-		public float length { get; internal set; }
+		// A clip lasts at least until its last event (one built at runtime from events alone has no
+		// other length).
+		public float length
+		{
+			get
+			{
+				float len = m_length;
+				foreach (AnimationEvent e in m_events)
+				{
+					len = Math.Max(len, e.time);
+				}
+				return len;
+			}
+			internal set { m_length = value; }
+		}
 
 		public float frameRate { get; set; }
 
