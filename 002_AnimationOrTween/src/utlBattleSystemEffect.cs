@@ -57,13 +57,13 @@ public class utlBattleSystemEffect : MonoBehaviour
 
     public static void freeEffect()
     {
-        // Bundles are freed by their registry key, so the key has to match the name FileManager
-        // loaded them under.
+        // Bundles are freed by the name FileManager loaded them under: the registry key plus the
+        // bundle extension.
         foreach (KeyValuePair<string, GeneralResourceFile> pair in _gBundles)
         {
             if (pair.Value != null)
             {
-                FileManager._instance.freeByName(pair.Key);
+                FileManager._instance.freeByName(pair.Key + GeneralFileExtInfo._gAssetBundleExtention);
             }
         }
         _gBundles.Clear();

@@ -134,7 +134,7 @@ public class utlBattleSystemProcedureBase : MonoBehaviour
             AnimationEvent evt = new AnimationEvent();
             evt.time = data._from / 60f;
             evt.functionName = "generateEffectGlobal";
-            evt.stringParameter = data._name + ":0:" + data._position.ToString() + ":" + data._rotation.ToString();
+            evt.stringParameter = data._name + ":0:" + data._position.ToString("R") + ":" + data._rotation.ToString("R");
             clip.AddEvent(evt);
         }
         clip.name = "WorldEffectEvent";

@@ -426,10 +426,16 @@ namespace UnityEngine
 			return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2);
 		}
 
-		// One decimal, e.g. "(1.0, 2.5, 0.0)"; the battle events pass positions in this form.
+		// One decimal, e.g. "(1.0, 2.5, 0.0)".
 		public override string ToString()
 		{
 			return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1})", x, y, z);
+		}
+
+		// Each part in the given number format, e.g. "R": "(1.25, 2.04, 3)".
+		public string ToString(string format)
+		{
+			return "(" + x.ToString(format, CultureInfo.InvariantCulture) + ", " + y.ToString(format, CultureInfo.InvariantCulture) + ", " + z.ToString(format, CultureInfo.InvariantCulture) + ")";
 		}
 	}
 
@@ -568,10 +574,16 @@ namespace UnityEngine
 			return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1);
 		}
 
-		// One decimal, e.g. "(0.0, 0.7, 0.0, 0.7)"; the battle events pass rotations in this form.
+		// One decimal, e.g. "(0.0, 0.7, 0.0, 0.7)".
 		public override string ToString()
 		{
 			return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w);
+		}
+
+		// Each part in the given number format.
+		public string ToString(string format)
+		{
+			return "(" + x.ToString(format, CultureInfo.InvariantCulture) + ", " + y.ToString(format, CultureInfo.InvariantCulture) + ", " + z.ToString(format, CultureInfo.InvariantCulture) + ", " + w.ToString(format, CultureInfo.InvariantCulture) + ")";
 		}
 
 		// Rotation by angle degrees about axis 0 = y, 1 = x, 2 = z.
