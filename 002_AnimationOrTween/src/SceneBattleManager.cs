@@ -48,11 +48,17 @@ public class SceneBattleManager : MonoBehaviour
 	/// <summary>
 	/// One boss event: its cut plays for cut_time (or the cut's own time) and then the battle shifts
 	/// on. An event without a cut name holds the cut that just ended for cut_time more; an ACE event
-	/// also puts the stage into its ace placement.
+	/// also puts the stage into its ace placement. With no manager up (the battle test scene) the
+	/// event goes to utlBattleSystemTestTemplate.
 	/// </summary>
 	public static void playCut(JSONboss_event e)
 	{
-		if(_instance == null || _instance._procedure == null)
+		if(_instance == null)
+		{
+			utlBattleSystemTestTemplate.playCut(e);
+			return;
+		}
+		if(_instance._procedure == null)
 		{
 			return;
 		}

@@ -39,6 +39,7 @@ public class utlBattleSystemTestTemplate : MonoBehaviour
 		//シーンセットアップ
 		if( _importTextData != null)
 		{
+			FileDaemon.createDaemon();
 			FileManager		fm									= FileManager._instance;
 			// One entry per line; a trailing empty line still gets an entry that is never parsed.
 			string[]		files								= _importTextData.text.Split('\n');
