@@ -1,0 +1,221 @@
+using System;
+using System.IO;
+using System.Text;
+using GameServer;
+using UnityEngine;
+using Xunit;
+
+public class BattleTests
+{
+	// What a test scene holds: a prefab of a server bundle, a text asset.
+	static GameObject Prefab(string name)
+	{
+		return (GameObject)AssetBundle.CreateFromMemory(File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "GameServerData", "Android_n", "3d", name + ".unity3d"))).assetBundle.mainAsset;
+	}
+
+	static TextAsset Text(string lines)
+	{
+		return (TextAsset)AssetBundle.CreateFromMemory(Encoding.UTF8.GetBytes("{\"mainAsset\":{\"type\":\"TextAsset\",\"text\":\"" + lines + "\"}}")).assetBundle.mainAsset;
+	}
+
+	static UnityEngine.Object[] Effects()
+	{
+		return UnityEngine.Object.FindObjectsOfType(typeof(utlEffectRoot));
+	}
+
+	[Fact]
+	public void BattleReplyPlaysItsCutsWithEffectsOverTheBackground()
+	{
+		StandInServer server = TestEnv.Start();
+		try
+		{
+			GeneralBgCamera.createBGCamera();
+			GameObject bg = GameObject.Find("BgCamera");
+			TestEnv.Follow("scn_battle");
+
+			// Cut 1: camera, tint, fog, light and ambient; the character and the stage at their places, the first track on.
+			GameObject cam = GameObject.Find("__Camera"), root = GameObject.Find("model_test_root"), stage = GameObject.Find("stage_test(Clone)");
+			Assert.True(cam.camera.enabled);
+			Assert.False(bg.activeSelf);
+			Assert.Equal("cam_cut1", cam.animation.clip.name);
+			Assert.Equal(new Color(1, 0, 0, 0.25f), cam.GetComponent<ColorFilter>()._color);
+			Assert.Equal(new Color(0, 0, 1, 1), RenderSettings.fogColor);
+			Assert.Equal(new Color(0.5f, 0.5f, 0.5f, 1), RenderSettings.ambientLight);
+			Assert.Equal(new Quaternion(0, 0.7071068f, 0, 0.7071068f), GameObject.Find("__Light").transform.rotation);
+			Assert.Equal(new Vector3(1, 0, 0), root.transform.position);
+			Assert.Equal(new Vector3(0, 0, 5), stage.transform.position);
+			Animation anim = root.transform.GetChild(0).animation;
+			Assert.True(anim["idle00"].enabled);
+
+			// The world effect at 0.25 s at its exact place, the track's effect at 0.5 s on its joint.
+			Assert.Empty(Effects());
+			Engine.RunSeconds(0.5f);
+			UnityEngine.Object[] effects = Effects();
+			Assert.Equal(2, effects.Length);
+			Transform world = ((Component)effects[0]).transform;
+			Assert.Equal(new Vector3(1.25f, 2.04f, 3), world.position);
+			Assert.Equal(new Quaternion(0, 0.7071068f, 0, 0.7071068f), world.rotation);
+			Assert.Equal("EF_mzf_def", ((Component)effects[1]).transform.parent.name);
+
+			// At most 16 live two frames after they spawn.
+			for (int i = 0; i < 20; i++)
+			{
+				anim.SendMessage("generateEffect", "effect_test:1");
+			}
+			Engine.Run(2);
+			Assert.Equal(16, Effects().Length);
+
+			// After cut_time the next step's cut replaces it all.
+			TestEnv.RunUntil(() => cam.animation.clip.name == "cam_cut2");
+			Assert.Empty(Effects());
+			Assert.Equal(new Vector3(-1, 0, 0), root.transform.position);
+			Assert.True(anim["attack00"].enabled);
+			Assert.False(anim["idle00"].enabled);
+
+			// The ACE step puts the stage at its ace placement.
+			TestEnv.RunUntil(() => stage.transform.localScale == new Vector3(2, 2, 2));
+			Assert.Equal(new Vector3(0, -2, 8), stage.transform.position);
+
+			// The battle's end frees its effects and brings back the background, tweened to the reply's colour.
+			Application.LoadLevel("scn_other");
+			Assert.Null(FileManager._instance.getResource("effect_test.unity3d"));
+			Assert.True(bg.activeSelf);
+			Engine.RunSeconds(1);
+			Assert.Equal(new Color(1, 0, 0, 1), bg.GetComponentInChildren<utlUIScrollTiledSprite>().color);
+		}
+		finally
+		{
+			server.Stop();
+		}
+	}
+
+	[Fact]
+	public void MissionReplyWipesBetweenCutsAndShiftsOnItsTimer()
+	{
+		StandInServer server = TestEnv.Start();
+		try
+		{
+			TestEnv.Follow("scn_mission");
+			GameObject cam = GameObject.Find("__Camera");
+			ColorFilter wipe = GameObject.Find("__wipeObject").GetComponent<ColorFilter>();
+			Assert.Null(cam.animation.clip);
+
+			// The cut changes under full cover, then the wipe goes.
+			TestEnv.RunUntil(() => cam.animation.clip != null);
+			Assert.Equal("cam_m1", cam.animation.clip.name);
+			Assert.Equal(1f, wipe._color.a);
+			float changed = Time.time;
+			TestEnv.RunUntil(() => wipe == null);
+
+			// auto_shift_time later the next step changes at once (wipe_shift false).
+			TestEnv.RunUntil(() => cam.animation.clip.name == "cam_m2");
+			Assert.InRange(Time.time - changed, 0.5f, 0.54f);
+			Assert.Null(GameObject.Find("__wipeObject"));
+
+			// The last step's empty cut name keeps the cut.
+			TestEnv.RunUntil(() => SystemDataShift.searchShift("mission_steps")._shiftPosition == 2);
+			Engine.Run(10);
+			Assert.Equal("cam_m2", cam.animation.clip.name);
+		}
+		finally
+		{
+			server.Stop();
+		}
+	}
+
+	[Fact]
+	public void FadeOutInCallsBackOnceAtFullCoverAndGoesAfterFadingIn()
+	{
+		TestEnv.Clean();
+		int calls = 0;
+		float cover = 0;
+		GeneralFadeGenerater.createFade(50, Color.black, 0.1f, CameraFadeInOut.FadeMode.FadeOutIn, () => { calls++; cover = GameObject.Find("__fadeObject").GetComponent<ColorFilter>()._color.a; });
+		TestEnv.RunUntil(() => GameObject.Find("__fadeObject") == null);
+		Assert.Equal(1, calls);
+		Assert.Equal(1f, cover);
+	}
+
+	[Fact]
+	public void DeveloperSceneAssignPlaysTheFirstShiftsCut()
+	{
+		StandInServer server = TestEnv.Start();
+		try
+		{
+			TestBattleSystem scene = new GameObject("test").AddComponent<TestBattleSystem>();
+			scene._jsonScene = new[] { new JSONscene { name = "bat/battle_test" } };
+			scene._jsonAsset = Array.ConvertAll(new[] { "model_test", "anim_test", "stage_test" }, name => new JSONasset { name = name });
+			JSONobjct_list step = new JSONobjct_list { boss_event = new[] { new JSONboss_event { cut_name = "cut1" } } };
+			scene._jsonShift = new[] { new JSONshift_info { name = "test", shift_list = new[] { new JSONshift_list { object_list = new[] { step } } } } };
+			Engine.PressMouse("Assign");
+			TestEnv.RunUntil(() => GameObject.Find("__Camera") != null);
+			Assert.Equal("cam_cut1", GameObject.Find("__Camera").animation.clip.name);
+			Assert.Equal(new Vector3(1, 0, 0), GameObject.Find("model_test_root").transform.position);
+		}
+		finally
+		{
+			server.Stop();
+		}
+	}
+
+	[Fact]
+	public void BattleTestTemplateAloneBuildsItsBattleAndPlaysItsCutsInTurn()
+	{
+		StandInServer server = TestEnv.Start();
+		try
+		{
+			// Alone in its scene: no daemon yet.
+			UnityEngine.Object.DestroyImmediate(GameObject.Find("__FileDaemon"));
+			GameObject go = new GameObject("template");
+			go.SetActive(false);
+			utlBattleSystemTestTemplate template = go.AddComponent<utlBattleSystemTestTemplate>();
+			template._storyCheckData = new[] { "cut2", "cut1" };
+			template._importTextData = Text("model_test\\nanim_test\\nstage_test\\neffect_test");
+			template._targetBattleName = "battle_test";
+			template._targetBattle = Prefab("battle_test").GetComponent<utlBattleSystemBattleProcedure>();
+			go.SetActive(true);
+
+			GameObject cam = null;
+			TestEnv.RunUntil(() => (cam = GameObject.Find("__Camera")) != null);
+			Assert.Equal("cam_cut2", cam.animation.clip.name);
+			Assert.Equal(new Vector3(-1, 0, 0), GameObject.Find("model_test_root").transform.position);
+			TestEnv.RunUntil(() => cam.animation.clip.name == "cam_cut1");
+		}
+		finally
+		{
+			server.Stop();
+		}
+	}
+
+	[Fact]
+	public void MissionStoryTemplateWipesToTheNextCutOnEachClick()
+	{
+		StandInServer server = TestEnv.Start();
+		try
+		{
+			GameObject go = new GameObject("template");
+			go.SetActive(false);
+			utlMissionSystemStoryTemplate template = go.AddComponent<utlMissionSystemStoryTemplate>();
+			template._storyCheckData = new[] { "m1", "m2" };
+			template._importTextData = Text("model_test\\nanim_test");
+			template._targetMissionName = "mission_test";
+			template._targetMission = Prefab("mission_test").GetComponent<utlMissionSystemProcedure>();
+			go.SetActive(true);
+			Assert.NotNull(GameObject.Find("BgCamera"));
+
+			GameObject cam = null;
+			TestEnv.RunUntil(() => (cam = GameObject.Find("__Camera")) != null && cam.animation.clip != null);
+			Assert.Equal("cam_m1", cam.animation.clip.name);
+			foreach (string next in new[] { "cam_m2", "cam_m1" })
+			{
+				Engine.PressMouse();
+				Engine.Step();
+				Assert.NotNull(GameObject.Find("__wipeObject"));
+				TestEnv.RunUntil(() => cam.animation.clip.name == next);
+			}
+		}
+		finally
+		{
+			server.Stop();
+		}
+	}
+}
