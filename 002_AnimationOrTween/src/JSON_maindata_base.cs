@@ -40,6 +40,7 @@ public class JSON_maindata_base : JSONbase
 	public JSONdictionary[] dictionary;
 	public JSONachieve[] achieve;
 	public JSONdel_sc[] del_sc;
+	public JSONCall[] Call;
 
 	// シーンのライフサイクルイベント
 	public override void onPreLoadScene(){JSONdeserializer.memberFunctionCall(this,"onPreLoadScene",true);}

@@ -531,9 +531,9 @@ public class utlUIGauge : MonoBehaviour {
         // Wall-clock time spent in the background, since frame time does not advance while paused.
         System.TimeSpan Span = System.DateTime.Now - _systemFrom;
 
-        // Only the normal-mode catch-up is run here, whatever the mode, and the bars are redrawn
+        // The trailing bar catches up by its mode (held in effect mode), and the bars are redrawn
         // right after.
-        _updateDefGaugePause((float)Span.TotalSeconds);
+        updateDefGaugePause((float)Span.TotalSeconds);
         updateDefGauge();
     }
 

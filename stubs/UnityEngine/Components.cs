@@ -1,6 +1,7 @@
 // Stand-in for Unity 4's built-in value-holder components (UnityEngine): AudioSource, AudioClip,
 // AudioListener, Camera, Light, Renderer (ParticleRenderer, TrailRenderer), Collider, BoxCollider,
 // ParticleSystem and ParticleEmitter. They hold their values and keep time; nothing is drawn or heard.
+// A BoxCollider answers Raycast against its box; there is no other physics.
 using System;
 using System.Collections.Generic;
 
@@ -170,10 +171,25 @@ namespace UnityEngine
 	public class Collider : Component
 	{
 		public bool enabled = true;
-		// The stand-in has no physics: a ray hits nothing.
+		// Hits when the enabled collider's shape lies on the ray within distance (a ray that starts
+		// inside it hits at 0); only a BoxCollider has a shape.
 		public bool Raycast(Ray ray, out RaycastHit hitInfo, float distance)
 		{
 			hitInfo = new RaycastHit();
+			float t;
+			if (!enabled || !HitDistance(ray, out t) || t > distance)
+			{
+				return false;
+			}
+			hitInfo.point = ray.origin + ray.direction * t;
+			hitInfo.distance = t;
+			hitInfo.collider = this;
+			return true;
+		}
+
+		internal virtual bool HitDistance(Ray ray, out float t)
+		{
+			t = 0;
 			return false;
 		}
 	}
@@ -182,6 +198,35 @@ namespace UnityEngine
 	{
 		public Vector3 size = new Vector3(1, 1, 1);
 		public Vector3 center;
+
+		// The ray in the object's space, where the box is center +- size/2; a step of the ray there
+		// is still one world unit of distance.
+		internal override bool HitDistance(Ray ray, out float t)
+		{
+			Vector3 o = transform.InverseTransformPoint(ray.origin);
+			Vector3 d = transform.InverseTransformPoint(ray.origin + ray.direction) - o;
+			float[] os = { o.x, o.y, o.z }, ds = { d.x, d.y, d.z };
+			float[] cs = { center.x, center.y, center.z }, hs = { Math.Abs(size.x) / 2, Math.Abs(size.y) / 2, Math.Abs(size.z) / 2 };
+			float near = 0, far = float.MaxValue;
+			for (int i = 0; i < 3; i++)
+			{
+				float lo = cs[i] - hs[i] - os[i], hi = cs[i] + hs[i] - os[i];
+				if (ds[i] == 0)
+				{
+					if (lo > 0 || hi < 0)
+					{
+						t = 0;
+						return false;
+					}
+					continue;
+				}
+				float a = lo / ds[i], b = hi / ds[i];
+				near = Math.Max(near, Math.Min(a, b));
+				far = Math.Min(far, Math.Max(a, b));
+			}
+			t = near;
+			return near <= far;
+		}
 	}
 
 	public sealed class ParticleEmitter : Component

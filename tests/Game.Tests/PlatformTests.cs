@@ -224,7 +224,7 @@ public class PlatformTests
 		{
 			TestEnv.Screen("friend1", "chk_friend1", "btn_send", "lbl_next_title", "dlg_request", "dlg_share", "dlg_invite");
 			utlUICheckbox check = GameObject.Find("chk_friend1").AddComponent<utlUICheckbox>();
-			check.isChecked = true;
+			check.isChecked = false;
 			utlUILink send = GameObject.Find("btn_send").AddComponent<utlUILink>();
 			GameObject.Find("btn_send").AddComponent<utlUIButtonProc>();
 			SystemJalsatoSDKRequestDialog request = GameObject.Find("dlg_request").AddComponent<SystemJalsatoSDKRequestDialog>();
@@ -237,8 +237,8 @@ public class PlatformTests
 			SystemJalsatoSDKInviteDialog invite = GameObject.Find("dlg_invite").AddComponent<SystemJalsatoSDKInviteDialog>();
 			invite._link = send;
 			TestEnv.Request("scn_friends");
-			// The friend list puts each friend's id on the friend's link.
-			GameObject.Find("friend1").GetComponent<utlUILink>()._link.setParam("user_id", "2001");
+			// Ticking the friend's box puts the friend's id on the friend's link.
+			UICamera.Tap(check.gameObject);
 
 			request.showRequestDialog();
 			TestEnv.RunUntil(() => TestEnv.Requests(server, "scn_next=true") == 1);
