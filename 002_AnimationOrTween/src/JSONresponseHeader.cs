@@ -31,11 +31,13 @@ public class JSONresponseHeader : JSONbase {
 	}
 
 	/// <summary>
-	/// The latest parsed header overwrites the global token and unique action.
+	/// The latest parsed header overwrites the global token and unique action, and the server
+	/// version that the next requests send as sv.
 	/// </summary>
 	public override void onParseEnd()
 	{
 		_gUniqueAction = unique_action;
 		_gToken = token;
+		SystemGlobalData.instance.system._data._server_version = lsv;
 	}
 }

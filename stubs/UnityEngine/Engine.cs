@@ -1,6 +1,6 @@
 // Stand-in for the Unity 4 player loop (UnityEngine): the stand-in-only Engine entry points
 // (Step/Run/Reset/...), object lifecycle (Awake, OnEnable, Start, FixedUpdate, Update, LateUpdate,
-// OnDisable, OnDestroy), end-of-frame Destroy, Invoke, and scene loading.
+// OnDisable, OnDestroy), end-of-frame Destroy, Invoke, scene loading, and WWW's end-of-frame done.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -98,6 +98,7 @@ namespace UnityEngine
 			CallAll("LateUpdate");
 			ProcessDestroys();
 			AsyncOperation.RunAll();
+			WWW.EndFrame();
 		}
 
 		// Destroys every object (DontDestroyOnLoad ones too) and resets time, level and input.
@@ -115,6 +116,7 @@ namespace UnityEngine
 			s_invokes.Clear();
 			s_coroutines.Clear();
 			s_ops.Clear();
+			WWW.Reset();
 			Time.Reset();
 			Input.Reset();
 			Application.s_loadedLevelName = "";

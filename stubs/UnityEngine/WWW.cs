@@ -1,5 +1,6 @@
 // Stand-in for Unity 4's WWW (UnityEngine): a real HTTP GET through HttpClient that runs in the background, plus the ThreadPriority enum.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Net.Http;
 using System.Text;
@@ -18,15 +19,23 @@ namespace UnityEngine
 	}
 
 	// A download that starts as soon as it is made. A coroutine that yields it waits until isDone.
+	// It reports done (and its text, bytes and error) only from a frame after the one it was made
+	// in: the end of each frame hands the finished downloads made before that frame their results,
+	// so no frame sees one finish halfway through.
 	public sealed class WWW : IDisposable
 	{
 		static readonly HttpClient _client = new HttpClient();
 
+		// Made and not yet reported done, with the frame each was made in.
+		static readonly List<WWW> s_running = new List<WWW>();
+
 		readonly string _url;
 		readonly CancellationTokenSource _cancel = new CancellationTokenSource();
 		readonly Task _task;
+		readonly int _frame;
+		bool _done;
 
-		// Written by the background task only; read once the task has completed.
+		// Written by the background task only; read once the WWW is done.
 		byte[] _bytes;
 		string _error;
 		long _received;
@@ -39,7 +48,27 @@ namespace UnityEngine
 		public WWW(string url)
 		{
 			_url = url;
+			_frame = Time.frameCount;
 			_task = Task.Run(() => Fetch(url, _cancel.Token));
+			s_running.Add(this);
+		}
+
+		// At the end of a frame (Engine.Step): downloads made before it that have finished are done.
+		internal static void EndFrame()
+		{
+			foreach (WWW www in s_running.ToArray())
+			{
+				if (www._frame < Time.frameCount && www._task.IsCompleted)
+				{
+					www._done = true;
+					s_running.Remove(www);
+				}
+			}
+		}
+
+		internal static void Reset()
+		{
+			s_running.Clear();
 		}
 
 		public string url
@@ -47,10 +76,10 @@ namespace UnityEngine
 			get { return _url; }
 		}
 
-		// True once the request has finished, with or without an error.
+		// True once the request has finished, with or without an error, and a frame has ended since.
 		public bool isDone
 		{
-			get { return _task.IsCompleted; }
+			get { return _done; }
 		}
 
 		// Null on success; otherwise e.g. "404 Not Found" or the reason the request failed.

@@ -250,21 +250,50 @@ public class RequestTests
 			Assert.Equal("データの取得に失敗しました。\n(H2_#004A)", TestEnv.Text("window_err(Clone)/Contents/Label"));
 			Assert.False(UICamera.Tap(GameObject.Find("btn_x")));
 
-			// OK asks for the previous screen again.
+			// OK asks for the previous screen again, which is built with input free.
+			GameObject.Find("lbl_next_title").GetComponent<UILabel>().text = "";
 			UICamera.Tap(GameObject.Find("window_err(Clone)/OKButton"));
 			TestEnv.Settle();
 			Assert.StartsWith("GET /scn_next=true", TestEnv.LastRequest(server));
 			Assert.EndsWith("&btn_uk=OKButton&back_btn=1", TestEnv.LastRequest(server));
 			Assert.Null(GameObject.Find("window_err(Clone)"));
+			Assert.Equal("つぎ", TestEnv.Text("lbl_next_title"));
+			Assert.True(SceneCommonRequest._enableInput);
 
 			link.doLink("btn_x");
 			TestEnv.Settle();
 			server.Stop();
 			UICamera.Tap(GameObject.Find("window_err(Clone)/OKButton"));
 			TestEnv.Settle();
-			UICamera.Tap(GameObject.Find("window_err(Clone)/OKButton"));
+			// The second failure in a row opens a second window, whose OK reloads the title.
+			Assert.True(UICamera.Tap(GameObject.Find("window_err(Clone)/OKButton")));
 			TestEnv.Settle();
 			Assert.Equal("scn_title", Application.loadedLevelName);
+			Assert.Null(GameObject.Find("btn_x"));
+		}
+		finally
+		{
+			server.Stop();
+		}
+	}
+
+	[Fact]
+	public void RequestsCarryTheLastServerVersionUntilTheCacheIsEmptied()
+	{
+		StandInServer server = TestEnv.Start();
+		try
+		{
+			TestEnv.Request("scn_next");
+			TestEnv.Follow("scn_next");
+			Assert.Contains("&sv=12&", TestEnv.LastRequest(server));
+
+			// Booting with another locale empties the file cache.
+			SystemGlobalData.instance.system._data._lastLocale = "EN";
+			SystemGlobalData.save();
+			typeof(SystemBoot).GetField("_gIsInited", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
+			SystemBoot.init();
+			TestEnv.Follow("scn_next");
+			Assert.Contains("&sv=&", TestEnv.LastRequest(server));
 		}
 		finally
 		{
