@@ -76,7 +76,7 @@ namespace UnityEngine
 			get { return _url; }
 		}
 
-		// True once the request has finished, with or without an error, and a frame has ended since.
+		// True once the request has finished, with or without an error, and a whole frame has run since.
 		public bool isDone
 		{
 			get { return _done; }
