@@ -163,6 +163,7 @@ public class JSONlink
 		switch(type)
 		{
 		case (int)JSONlink.TYPE.JUMP:		//シーン再構成による移動
+		case (int)JSONlink.TYPE.OPEN_ROOT:
 		case (int)JSONlink.TYPE.LOAD:		//シーン上書きによる移動
 		{
 			//保存したシーンの登録を行う //
@@ -206,6 +207,7 @@ public class JSONlink
 		switch(type)
 		{
 		case (int)JSONlink.TYPE.JUMP:		//シーン再構成による移動
+		case (int)JSONlink.TYPE.OPEN_ROOT:
 		{
 			//オブジェクトリストを渡しておく// 
 			if(object_list != null)
