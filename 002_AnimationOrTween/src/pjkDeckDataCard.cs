@@ -51,7 +51,7 @@ public class pjkDeckDataCard
 	public int		series_img_ver = -1 ;
 	public int		price ;
 	public int		f_price ;		// 強化素材にした時の価格
-	public int		f_rate ;		// 強化費用の率(百分率)
+	public float	f_rate ;		// 強化費用の率(百分率)
 	// コスチュームスキル
 	public int		cs_id ;
 	public string	cs_name ;
