@@ -295,9 +295,8 @@ public class SceneCompositeBase : MonoBehaviour
 	    	{
 	    		link._link.type = (int)(JSONlink.TYPE.OPEN_ROOT);
 	    	}
+	    	_obj.SendMessage(_after_function_name);
 	    }
-	    // Always sent so the linked action runs in both cases.
-	    _obj.SendMessage(_after_function_name);
 	}
 	
 	protected void setCompositeSceneData()
