@@ -320,9 +320,8 @@ public class SceneCompositeManager : SceneCompositeBase
 	private void selectComposite( GameObject _obj )
 	{
 		//素材カードの枚数チェック
-		int sel_num = CompositeManager.getSelectNum();
-		// Unlike the display, these checks use CompositeManager's selection and its total.
-		int total_money = CompositeManager.getCompositeTotal();
+		int sel_num = _selectCheckList.Count;
+		int total_money = CompositeManager.getCompositeTotal( _selectCheckList );
 
 		// Checked in this order: material count, then money, then level; only the first error
 		// found is shown.
