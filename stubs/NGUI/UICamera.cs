@@ -26,7 +26,8 @@ public class UICamera : MonoBehaviour
 		}
 	}
 
-	// Stand-in entry point: a tap on go, as NGUI delivers it: OnPress(true), OnPress(false), OnClick.
+	// Stand-in entry point: a tap on go, as NGUI delivers it: OnPress(true), OnPress(false), OnClick;
+	// Input reports the touch (GetMouseButtonDown/Up(0)) during the next frame.
 	// Returns false (and sends nothing) unless go is active in the hierarchy, has an enabled collider
 	// and its UI takes input (see AcceptsInput).
 	public static bool Tap(GameObject go)
@@ -53,6 +54,7 @@ public class UICamera : MonoBehaviour
 		Notify(go, "OnPress", false);
 		Notify(go, "OnClick", null);
 		currentTouch = null;
+		Engine.PressMouse();
 		return true;
 	}
 

@@ -1,6 +1,6 @@
 // Stand-in for the Unity 4 player loop (UnityEngine): the stand-in-only Engine entry points
 // (Step/Run/Reset/...), object lifecycle (Awake, OnEnable, Start, FixedUpdate, Update, LateUpdate,
-// OnDisable, OnDestroy), end-of-frame Destroy, Invoke, and scene loading.
+// OnGUI, OnDisable, OnDestroy), end-of-frame Destroy, Invoke, and scene loading.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -54,6 +54,14 @@ namespace UnityEngine
 			Input.Press(k);
 		}
 
+		// A press (touch) of the left mouse button for the next frame: GetMouseButtonDown(0) and
+		// GetMouseButtonUp(0) answer true during it, and so does GUILayout.Button(guiButton) when the
+		// press is on that button's text.
+		public static void PressMouse(string guiButton = null)
+		{
+			Input.PressMouse(guiButton);
+		}
+
 		public static void Run(int frames)
 		{
 			for (int i = 0; i < frames; i++)
@@ -96,6 +104,7 @@ namespace UnityEngine
 				}
 			}
 			CallAll("LateUpdate");
+			CallAll("OnGUI");
 			ProcessDestroys();
 			AsyncOperation.RunAll();
 		}

@@ -235,7 +235,7 @@ namespace UnityEngine
 		}
 	}
 
-	// OnGUI is never called by the stand-in; these only have to be callable.
+	// Nothing is drawn; a button answers true in the frame a press (Engine.PressMouse) lands on its text.
 	public sealed class GUILayout
 	{
 		public static GUILayoutOption Width(float width)
@@ -250,7 +250,7 @@ namespace UnityEngine
 
 		public static bool Button(string text, params GUILayoutOption[] options)
 		{
-			return false;
+			return Input.GetMouseButtonUp(0) && text == Input.s_guiButton;
 		}
 
 		public static void Label(string text, params GUILayoutOption[] options)

@@ -1,6 +1,6 @@
 // Stand-in for Unity 4's Time, Input, Gyroscope, Screen, Debug, SystemInfo, LayerMask, Ray and
-// RaycastHit (UnityEngine): fixed frame time (1/30 s), keys pressed through Engine.PressKey, a
-// 640x960 screen, log lines on standard error.
+// RaycastHit (UnityEngine): fixed frame time (1/30 s), keys and the mouse button pressed through
+// Engine.PressKey / Engine.PressMouse, a 640x960 screen, log lines on standard error.
 using System;
 using System.Collections.Generic;
 
@@ -73,10 +73,19 @@ namespace UnityEngine
 		static readonly HashSet<KeyCode> s_pressed = new HashSet<KeyCode>();	// pressed for the next frame
 		static readonly HashSet<KeyCode> s_down = new HashSet<KeyCode>();
 		static Gyroscope s_gyro = new Gyroscope();
+		static bool s_mousePressed, s_mouseDown;		// the left button (a touch), for the next / this frame
+		static string s_guiPressed;
+		internal static string s_guiButton;			// the GUILayout.Button the press lands on this frame
 
 		internal static void Press(KeyCode k)
 		{
 			s_pressed.Add(k);
+		}
+
+		internal static void PressMouse(string guiButton)
+		{
+			s_mousePressed = true;
+			s_guiPressed = guiButton;
 		}
 
 		internal static void BeginFrame()
@@ -84,12 +93,18 @@ namespace UnityEngine
 			s_down.Clear();
 			s_down.UnionWith(s_pressed);
 			s_pressed.Clear();
+			s_mouseDown = s_mousePressed;
+			s_guiButton = s_guiPressed;
+			s_mousePressed = false;
+			s_guiPressed = null;
 		}
 
 		internal static void Reset()
 		{
 			s_pressed.Clear();
 			s_down.Clear();
+			s_mousePressed = s_mouseDown = false;
+			s_guiPressed = s_guiButton = null;
 			s_gyro = new Gyroscope();
 		}
 
@@ -98,14 +113,15 @@ namespace UnityEngine
 			return s_down.Contains(key);
 		}
 
+		// A press goes down and up within its frame.
 		public static bool GetMouseButtonDown(int button)
 		{
-			return false;
+			return button == 0 && s_mouseDown;
 		}
 
 		public static bool GetMouseButtonUp(int button)
 		{
-			return false;
+			return button == 0 && s_mouseDown;
 		}
 
 		public static Vector3 mousePosition
