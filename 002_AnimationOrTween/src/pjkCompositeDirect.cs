@@ -707,9 +707,7 @@ public class pjkCompositeDirect : MonoBehaviour
                         }
                     }
                 }
-                // The rank icon is updated for each card in turn, so the last card in the loop
-                // decides the sprite it ends up showing.
-                if (m_base_card_rank_icon != null)
+                if (i == 0 && m_base_card_rank_icon != null)
                 {
                     string sprite_name = dc.getRankImageName();
                     UISprite rank_icon_sprite = m_base_card_rank_icon.gameObject.GetComponent<UISprite>();
