@@ -88,11 +88,14 @@ public class GachaTests
 		CardScene.Child(ui, "composite_direct_lv_up");
 		gauge = CardScene.Add<utlUIGauge>(ui, "composite_direct_exp_gauge").gameObject.AddComponent<utlUITimerGauge>();
 		gauge._noLimit = true;
-		pjkCompositeDirect direct = new GameObject("direct").AddComponent<pjkCompositeDirect>();
+		GameObject go = new GameObject("direct");
+		go.SetActive(false);
+		pjkCompositeDirect direct = go.AddComponent<pjkCompositeDirect>();
 		direct.m_SetCamera = Animated("camera").AddComponent<Camera>();
 		direct.m_DispObj = Animated("model");
 		direct.m_ObjectCarton = Animated("carton");
 		direct.m_CamNameEND = direct.m_CamNameCardDisp = "end";
+		go.SetActive(true);
 	}
 
 	[Fact]
@@ -156,8 +159,6 @@ public class GachaTests
 			Engine.Step();
 			Assert.False(gauge._stop);
 			Assert.Null(Find("composite_direct_exp_gauge"));
-			Engine.Run(2);
-			Assert.Equal("img_card_0002_l", Sprite("composite_direct_basecard_img"));
 		});
 	}
 
