@@ -32,6 +32,7 @@ public class BattleTests
 			GeneralBgCamera.createBGCamera();
 			GameObject bg = GameObject.Find("BgCamera");
 			TestEnv.Follow("scn_battle");
+			float start = Time.time;
 
 			// Cut 1: camera, tint, fog, light and ambient; the character and the stage at their places, the first track on.
 			GameObject cam = GameObject.Find("__Camera"), root = GameObject.Find("model_test_root"), stage = GameObject.Find("stage_test(Clone)");
@@ -49,7 +50,9 @@ public class BattleTests
 
 			// The world effect at 0.25 s at its exact place, the track's effect at 0.5 s on its joint.
 			Assert.Empty(Effects());
-			Engine.RunSeconds(0.5f);
+			Engine.RunSeconds(0.3f);
+			Assert.Single(Effects());
+			Engine.RunSeconds(0.2f);
 			UnityEngine.Object[] effects = Effects();
 			Assert.Equal(2, effects.Length);
 			Transform world = ((Component)effects[0]).transform;
@@ -65,8 +68,9 @@ public class BattleTests
 			Engine.Run(2);
 			Assert.Equal(16, Effects().Length);
 
-			// After cut_time the next step's cut replaces it all.
+			// cut_time after the cut began, the next step's cut replaces it all.
 			TestEnv.RunUntil(() => cam.animation.clip.name == "cam_cut2");
+			Assert.InRange(Time.time - start, 0.85f, 1f);
 			Assert.Empty(Effects());
 			Assert.Equal(new Vector3(-1, 0, 0), root.transform.position);
 			Assert.True(anim["attack00"].enabled);
