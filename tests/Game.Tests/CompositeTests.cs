@@ -89,9 +89,13 @@ public class CompositeTests
 		return list;
 	}
 
-	static utlUICardPopUpList Popup(GameObject root)
+	// The sort pop-up of a list, named after it.
+	static utlUICardPopUpList Popup(GameObject root, CardComponentList list)
 	{
-		return Make("pop_list", root, typeof(utlUICardPopUpList)).GetComponent<utlUICardPopUpList>();
+		utlUICardPopUpList popup = Make(list.name + "_pop", root, typeof(utlUICardPopUpList)).GetComponent<utlUICardPopUpList>();
+		popup.eventReceiver = list.gameObject;
+		popup.functionName = "selectSortType";
+		return popup;
 	}
 
 	static GameObject Root(Component manager)
@@ -117,7 +121,7 @@ public class CompositeTests
 		SceneCompositeSelectManager select = Screen<SceneCompositeSelectManager>(Select);
 		go = Root(select);
 		select._listObj = List(go, "composite_select_list", CardComponentList.enmListType.Type_Base, "sel_cell", select);
-		select._popupObj = Popup(go);
+		select._popupObj = Popup(go, select._listObj);
 		Button("composite_select_sell_btn", go, select, "selectSell");
 
 		SceneCompositeAutoManager auto = Screen<SceneCompositeAutoManager>(Auto);
@@ -129,7 +133,7 @@ public class CompositeTests
 		SceneCompositeManualManager manual = Screen<SceneCompositeManualManager>(Manual);
 		go = Root(manual);
 		manual._listObj = List(go, "composite_manual_list", CardComponentList.enmListType.Type_Select, "man_cell", null);
-		manual._popupObj = Popup(go);
+		manual._popupObj = Popup(go, manual._listObj);
 		Labels(go, "composite_manual_coin_num_text", "composite_manual_coin_num_money_text");
 		Button("composite_manual_btn", go, manual, "selectMaterialCard");
 		Button("composite_manual_all_select_btn", go, manual, "setAllSelect");
@@ -151,7 +155,7 @@ public class CompositeTests
 		SceneCompositeSellManager sell = Screen<SceneCompositeSellManager>(Sell);
 		go = Root(sell);
 		sell._listObj = List(go, "composite_sell_list", CardComponentList.enmListType.Type_Sell, "sell_cell", null);
-		sell._popupObj = Popup(go);
+		sell._popupObj = Popup(go, sell._listObj);
 		Labels(go, "composite_sell_sales_value_text", "composite_sell_sales_value_money_text");
 		Button("composite_sell_btn", go, sell, "selectSell");
 
@@ -182,8 +186,6 @@ public class CompositeTests
 	/// </summary>
 	static void Open(string reply)
 	{
-		// As at a new start of the app, after a result left it set.
-		CompositeManager._result_back_no = false;
 		TestEnv.Request(reply);
 		Build();
 		TestEnv.Request(reply);
@@ -218,9 +220,10 @@ public class CompositeTests
 		return TestEnv.Text("composite_err_text");
 	}
 
-	static CardComponentList SortedList(string name)
+	// Chooses a sort in the list's pop-up.
+	static void Choose(string list, string sort)
 	{
-		return GameObject.Find(name).GetComponent<CardComponentList>();
+		GameObject.Find(list + "_pop").GetComponent<utlUICardPopUpList>().selection = sort;
 	}
 
 	static UICheckbox Box(string name)
@@ -515,10 +518,9 @@ public class CompositeTests
 				CompositeManager.setActive(root, true);
 			}
 			Engine.Run(3);
-			// As the pop-ups would.
-			SortedList("composite_select_list").selectSortType(2);
-			SortedList("composite_manual_list").selectSortType(1);
-			SortedList("composite_sell_list").selectSortType(1);
+			Choose("composite_select_list", "ATK低い順");
+			Choose("composite_manual_list", "ATK高い順");
+			Choose("composite_sell_list", "ATK高い順");
 			// Leaving the screens saves; a new start reads the save file.
 			Engine.Reset();
 			SystemGlobalData.instance.composite = new SystemCompositeData();

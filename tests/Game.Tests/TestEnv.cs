@@ -36,6 +36,7 @@ public static class TestEnv
 			resident.GetField("_setupedVersion", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, int.MinValue);
 		}
 		JSONsnd._callBGMLoad = false;
+		CompositeManager._result_back_no = false;
 		((System.Collections.IList)typeof(SoundBGM).GetField("__gFader", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
 		Directory.CreateDirectory(CachePath);
 		foreach (string file in Directory.GetFiles(CachePath))
