@@ -12,11 +12,6 @@ public class utlUICheckbox : UICheckbox
 	protected override void OnClick()
 	{
 		base.OnClick();
-		// A box the server has not filled yet has no parameter to write.
-		if (param == null)
-		{
-			return;
-		}
 		if (isChecked)
 		{
 			JSON_common.setPramToTargetLink(link_target, param.key, param.value);

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using GameServer;
 using UnityEngine;
 using Xunit;
@@ -83,7 +84,13 @@ public class DebugTests
 		{
 			DebugLogOut logout = new GameObject("debug").AddComponent<DebugLogOut>();
 			logout._link = TitleLink();
-			SystemInfomationData.SystemData data = SystemGlobalData.instance.system._data;
+			// The grade as read back from the save file.
+			Func<int> saved = () =>
+			{
+				typeof(SystemGlobalData).GetField("_systemData", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new SystemGlobalData());
+				SystemGlobalData.load();
+				return SystemGlobalData.instance.system._data._logingrade;
+			};
 
 			// Nobody is logged in: the title just redraws.
 			GameObject.Find("scn_title/title_menu(Clone)/btn_start/Label").GetComponent<UILabel>().text = "";
@@ -99,10 +106,10 @@ public class DebugTests
 			TestEnv.Settle();
 			SceneCommonRequest._gUserID = 42;
 			logout.SendMessage("OnLinkTrigger");
-			Assert.Equal(0, data._logingrade);
+			Assert.Equal(0, saved());
 			TestEnv.RunUntil(() => title == null);
 			Assert.Equal(1000001, SceneCommonRequest._gUserID);
-			Assert.Equal(1, data._logingrade);
+			Assert.Equal(1, saved());
 			Assert.NotNull(GameObject.Find("scn_title"));
 		}
 		finally
@@ -121,9 +128,10 @@ public class DebugTests
 			camera.wrapMode = WrapMode.ClampForever;
 			camera.AddClip(new AnimationClip(), "aim_0");
 			camera.AddClip(new AnimationClip(), "aim_1");
+			camera.AddClip(new AnimationClip(), "aim_2");
 			SceneMotherBase motherBase = new GameObject("MotherBaseManager").AddComponent<SceneMotherBase>();
 			motherBase._cameraAnimation = camera;
-			motherBase._aimClipName = new string[] { "aim_0", "aim_1" };
+			motherBase._aimClipName = new string[] { "aim_0", "aim_1", "aim_2" };
 			GameObject row = new GameObject("row");
 			foreach (string name in new string[] { "plant_name", "progress", "complete" })
 			{
@@ -135,7 +143,7 @@ public class DebugTests
 			TestEnv.Request("scn_mother_base_achieve");
 			JSONachieve_info[] kept = SceneMotherBaseData._achieveList;
 			Assert.Equal("第二プラント", kept[1].plant_name);
-			Assert.Equal(2, list.transform.childCount);
+			Assert.Equal(3, list.transform.childCount);
 			Assert.Equal("第一プラント", TestEnv.Text("_MotherBaseUIManager/00_row/plant_name"));
 			Assert.Equal("3/5", TestEnv.Text("_MotherBaseUIManager/01_row/progress"));
 			Assert.NotNull(GameObject.Find("_MotherBaseUIManager/00_row/complete"));

@@ -258,6 +258,14 @@ public class PlatformTests
 			Assert.Equal("all", sent["list_type"]);
 			Assert.Equal("一緒に遊ぼう", sent["body"]);
 			Assert.True(SceneCommonRequest._enableInput);
+
+			// With none ticked the request names nobody and nothing follows.
+			UICamera.Tap(check.gameObject);
+			request.showRequestDialog();
+			Engine.Run(6);
+			TestEnv.Settle();
+			Assert.Equal("", ((ArrayList)LastShown(RequestDialogPlugin.getInstance().shown)["to_user_id"])[0]);
+			Assert.Equal(2, TestEnv.Requests(server, "scn_next=true"));
 		}
 		finally
 		{

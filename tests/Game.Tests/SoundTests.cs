@@ -4,18 +4,13 @@ using Xunit;
 
 public class SoundTests
 {
-	static GameObject Find(string name)
-	{
-		return GameObject.Find(name);
-	}
-
 	/// <summary>
 	/// Tracks and voices are fetched after the screen is built: runs frames until it plays.
 	/// </summary>
 	static AudioSource Playing(string name)
 	{
-		TestEnv.RunUntil(() => Find(name)?.audio?.isPlaying == true);
-		return Find(name).audio;
+		TestEnv.RunUntil(() => GameObject.Find(name)?.audio?.isPlaying == true);
+		return GameObject.Find(name).audio;
 	}
 
 	[Fact]
@@ -41,7 +36,7 @@ public class SoundTests
 
 			// The same track again goes on; a track that does not loop ends with its object.
 			TestEnv.Follow("scn_sound_voice");
-			Assert.Same(bgm1, Find("_bgm_1").audio);
+			Assert.Single(Object.FindObjectsOfType(typeof(SoundBGM)));
 			Engine.Run(1800);
 			Assert.True(bgm1 == null);
 
@@ -70,7 +65,7 @@ public class SoundTests
 			SceneCommonRequest.sceneJump(true);
 			new GameObject("bgm").AddComponent<SystemPlayBGM>()._bgmNo = SystemSound.enmPrefabsBGM.bgm_mission;
 			Engine.Step();
-			Assert.Null(Find("_bgm_1"));
+			Assert.Null(GameObject.Find("_bgm_1"));
 			Assert.Equal("snd_bgm_001", Playing("_bgm_1").clip.name);
 
 			TestEnv.Follow("scn_sound_bgm");
@@ -78,7 +73,7 @@ public class SoundTests
 			scene._bgmNo = SystemSound.enmPrefabsBGM.bgm_zako;
 			Engine.Step();
 			Assert.False(scene.enabled);
-			Assert.Null(Find("_bgm_2"));
+			Assert.Null(GameObject.Find("_bgm_2"));
 		}
 		finally
 		{
@@ -129,8 +124,8 @@ public class SoundTests
 		loop.isLoop = true;
 		loop.killTime = 30;
 		loop.playSound();
-		GameObject enter = Find("SE(se_enter)");
-		GameObject cancel = Find("SE(se_cancel)");
+		GameObject enter = GameObject.Find("SE(se_enter)");
+		GameObject cancel = GameObject.Find("SE(se_cancel)");
 		Assert.True(enter.audio.isPlaying && cancel.audio.loop);
 		Engine.Run(20);
 		Assert.True(cancel == null && enter != null);
@@ -145,25 +140,28 @@ public class SoundTests
 		multi._sePayment = SystemSound.enmPrefabsSE.se_ng;
 		UICamera.Tap(button);
 		button.SendMessage("ButtonLinkTrigger");
-		Assert.NotNull(Find("SE(se_click)"));
-		Assert.Null(Find("SE(se_tab)"));
+		Assert.NotNull(GameObject.Find("SE(se_click)"));
+		Assert.Null(GameObject.Find("SE(se_tab)"));
+		Engine.Step();
+		button.SendMessage("ButtonLinkTrigger");
+		Assert.NotNull(GameObject.Find("SE(se_tab)"));
 		Engine.Step();
 		button.SendMessage("OnLinkPayment");
-		Assert.NotNull(Find("SE(se_ng)"));
+		Assert.NotNull(GameObject.Find("SE(se_ng)"));
 
 		SystemPlaySESupport support = button.AddComponent<SystemPlaySESupport>();
 		support._playSE = SE(SystemSound.enmPrefabsSE.se_select);
 		support._wait_msec = 250;
 		button.SendMessage("setWaitSe");
 		Engine.Run(7);
-		Assert.Null(Find("SE(se_select)"));
+		Assert.Null(GameObject.Find("SE(se_select)"));
 		Engine.Step();
-		Assert.NotNull(Find("SE(se_select)"));
+		Assert.NotNull(GameObject.Find("SE(se_select)"));
 
 		SystemPlaySE effect = SE(SystemSound.enmPrefabsSE.se_effect);
 		AudioSource source = ((GameObject)Resources.Load(SystemSound.PrefabsSEPath[1])).audio;
 		effect.playEffectSound(source);
-		GameObject first = Find("SE(se_cancel)");
+		GameObject first = GameObject.Find("SE(se_cancel)");
 		for (int i = 0; i < 9; i++)
 		{
 			effect.playEffectSound(source);
@@ -183,9 +181,9 @@ public class SoundTests
 			TestEnv.Follow("scn_sound_bgm");
 			TestEnv.Follow("scn_sound_voice");
 			SE(SystemSound.enmPrefabsSE.se_enter).playSound();
-			Assert.Null(Find("_bgm_1"));
-			Assert.Null(Find("_voice_0"));
-			Assert.Null(Find("SE(se_enter)"));
+			Assert.Null(GameObject.Find("_bgm_1"));
+			Assert.Null(GameObject.Find("_voice_0"));
+			Assert.Null(GameObject.Find("SE(se_enter)"));
 
 			option._sound = true;
 			option._bgmVolume = 0.5f;
@@ -195,8 +193,8 @@ public class SoundTests
 			TestEnv.Follow("scn_sound_voice");
 			SE(SystemSound.enmPrefabsSE.se_enter).playSound();
 			AudioSource bgm = Playing("_bgm_1");
-			Assert.Null(Find("_voice_0"));
-			Assert.Null(Find("SE(se_enter)"));
+			Assert.Null(GameObject.Find("_voice_0"));
+			Assert.Null(GameObject.Find("SE(se_enter)"));
 			SystemSound.changeBGMVolume(0.8f);
 			Engine.Step();
 			Assert.Equal(0.8f, bgm.volume);

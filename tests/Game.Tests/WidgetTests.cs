@@ -184,12 +184,6 @@ public class WidgetTests
 			dialog.showRequestDialog();
 			Engine.Run(4);
 			Assert.Equal("3001,3003", ((ArrayList)LastShown()["to_user_id"])[0]);
-
-			UICamera.Tap(dialog._targets[0].gameObject);
-			UICamera.Tap(dialog._targets[2].gameObject);
-			dialog.showRequestDialog();
-			Engine.Run(4);
-			Assert.Equal("", ((ArrayList)LastShown()["to_user_id"])[0]);
 		});
 	}
 
