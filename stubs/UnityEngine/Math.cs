@@ -429,7 +429,7 @@ namespace UnityEngine
 		// One decimal, e.g. "(1.0, 2.5, 0.0)".
 		public override string ToString()
 		{
-			return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1})", x, y, z);
+			return ToString("F1");
 		}
 
 		// Each part in the given number format, e.g. "R": "(1.25, 2.04, 3)".
@@ -577,7 +577,7 @@ namespace UnityEngine
 		// One decimal, e.g. "(0.0, 0.7, 0.0, 0.7)".
 		public override string ToString()
 		{
-			return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w);
+			return ToString("F1");
 		}
 
 		// Each part in the given number format.

@@ -191,6 +191,21 @@ public class CompositeTests
 		TestEnv.Request(reply);
 	}
 
+	// A test on the screen of a reply, from a new start.
+	static void Run(string reply, Action<StandInServer> test)
+	{
+		StandInServer server = TestEnv.Start();
+		try
+		{
+			Open(reply);
+			test(server);
+		}
+		finally
+		{
+			server.Stop();
+		}
+	}
+
 	static void Tap(string name)
 	{
 		Assert.True(UICamera.Tap(GameObject.Find(name)), name);
@@ -234,10 +249,8 @@ public class CompositeTests
 	[Fact]
 	public void BaseIsChosenFromTheSortedListAndLeadsOnByKind()
 	{
-		StandInServer server = TestEnv.Start();
-		try
+		Run("scn_composite", server =>
 		{
-			Open("scn_composite");
 			// All but materials and sell cards, by ATK+DEF high (the default saved sort 11).
 			Assert.Equal("8,7,6,5,4,2,3,1,14,15", Cells("composite_select_list"));
 
@@ -257,20 +270,14 @@ public class CompositeTests
 			Out(Select);
 			Assert.True(Shown(Auto));
 			Assert.Equal(3, SystemGlobalData.instance.composite._data._base_id);
-		}
-		finally
-		{
-			server.Stop();
-		}
+		});
 	}
 
 	[Fact]
 	public void AutoSendsTheBaseAndFiltersAndTheReplyFillsTheTopScreen()
 	{
-		StandInServer server = TestEnv.Start();
-		try
+		Run("scn_composite", server =>
 		{
-			Open("scn_composite");
 			Tap("sel_cell6/btn");
 			Out(Select);
 			Tap("composite_auto_checkbox_skill");
@@ -291,20 +298,14 @@ public class CompositeTests
 			// (600 + 101) x 75% rounded up, more than the 500 held.
 			Assert.Equal("526", TestEnv.Text("composite_coin_num_text"));
 			Assert.Equal(Color.red, GameObject.Find("composite_coin_num_text").GetComponent<UILabel>().color);
-		}
-		finally
-		{
-			server.Stop();
-		}
+		});
 	}
 
 	[Fact]
 	public void MaterialsPickedByHandGoToTheTopScreenWithinTheMoney()
 	{
-		StandInServer server = TestEnv.Start();
-		try
+		Run("scn_composite", server =>
 		{
-			Open("scn_composite");
 			Tap("sel_cell6/btn");
 			Out(Select);
 			Tap("composite_auto_manual_btn");
@@ -328,20 +329,14 @@ public class CompositeTests
 			Tap("composite_manual_btn");
 			Out(Manual);
 			Assert.Equal("13,12", Cells("composite_list"));
-		}
-		finally
-		{
-			server.Stop();
-		}
+		});
 	}
 
 	[Fact]
 	public void ConfirmAsksConsentForRareMaterialsThenSendsTheFusion()
 	{
-		StandInServer server = TestEnv.Start();
-		try
+		Run("scn_composite", server =>
 		{
-			Open("scn_composite");
 			Tap("sel_cell6/btn");
 			Out(Select);
 			Tap("composite_auto_btn");
@@ -364,20 +359,14 @@ public class CompositeTests
 			Assert.False(pjkDeckSystemData.isCardList());
 			Assert.False(CompositeCardManager.isLoadCard());
 			Assert.Null(CompositeManager.base_card);
-		}
-		finally
-		{
-			server.Stop();
-		}
+		});
 	}
 
 	[Fact]
 	public void EvolutionTakesOneMaterialByHandAndSendsItsOwnAction()
 	{
-		StandInServer server = TestEnv.Start();
-		try
+		Run("scn_composite_evolution", server =>
 		{
-			Open("scn_composite_evolution");
 			Assert.True(Shown(Select));
 			Tap("sel_cell6/btn");
 			Out(Select);
@@ -392,20 +381,14 @@ public class CompositeTests
 			Tap("composite_confirm_ok_btn");
 			Assert.StartsWith("GET /action_card_evolution=true", TestEnv.LastRequest(server));
 			Assert.Contains("&mode=15&user_card_id=3&user_card_id_material=12&", TestEnv.LastRequest(server));
-		}
-		finally
-		{
-			server.Stop();
-		}
+		});
 	}
 
 	[Fact]
 	public void SellingShowsTheSumAsksConsentForAutoDeckCardsAndShowsTheResult()
 	{
-		StandInServer server = TestEnv.Start();
-		try
+		Run("scn_composite", server =>
 		{
-			Open("scn_composite");
 			Tap("composite_select_sell_btn");
 			Out(Select);
 			// Newest first, without the leader (15) and the card of deck 1 (14).
@@ -429,20 +412,14 @@ public class CompositeTests
 			Assert.Equal("2", TestEnv.Text("composite_sell_result_sellsvalue_card_num_text"));
 			Assert.Equal("500 DP", TestEnv.Text("composite_sell_result_sellsvalue_value_text"));
 			Assert.False(GameObject.Find("Button").GetComponent<UIButtonMessage>().enabled);
-		}
-		finally
-		{
-			server.Stop();
-		}
+		});
 	}
 
 	[Fact]
 	public void ResultContinuesByTheDictionaryAndTheNextScreenCannotGoBack()
 	{
-		StandInServer server = TestEnv.Start();
-		try
+		Run("scn_composite", server =>
 		{
-			Open("scn_composite");
 			Tap("sel_cell6/btn");
 			Out(Select);
 			GameObject select = SceneRootInfo.findHideByName(Select);
@@ -458,20 +435,14 @@ public class CompositeTests
 			Engine.Run(3);
 			Assert.Null(CompositeBackRegister.popSceneRegist());
 			Assert.False(GameObject.Find("Button").GetComponent<UIButtonMessage>().enabled);
-		}
-		finally
-		{
-			server.Stop();
-		}
+		});
 	}
 
 	[Fact]
 	public void BackStepsThroughTheScreensThenRequestsItsOwnAction()
 	{
-		StandInServer server = TestEnv.Start();
-		try
+		Run("scn_composite", server =>
 		{
-			Open("scn_composite");
 			Tap("sel_cell6/btn");
 			Out(Select);
 			Tap("composite_auto_manual_btn");
@@ -495,20 +466,14 @@ public class CompositeTests
 
 			Tap("Button");
 			Assert.StartsWith("GET /scn_composite=true&user_id=0&d=a&sv=&btn_uk=Button&", TestEnv.LastRequest(server));
-		}
-		finally
-		{
-			server.Stop();
-		}
+		});
 	}
 
 	[Fact]
 	public void FiltersAndSortsComeBackFromTheSaveData()
 	{
-		StandInServer server = TestEnv.Start();
-		try
+		Run("scn_composite", server =>
 		{
-			Open("scn_composite");
 			Tap("sel_cell6/btn");
 			Out(Select);
 			Tap("composite_auto_checkbox_rare");
@@ -538,10 +503,6 @@ public class CompositeTests
 			Assert.Equal("15,14,1,3,2,4,5,6,7,8", Cells("composite_select_list"));
 			Assert.Equal("8,7,6,5,4,2,11,10,9,12", Cells("composite_manual_list"));
 			Assert.Equal("8,7,6,5,4,2,3,1,11,10", Cells("composite_sell_list"));
-		}
-		finally
-		{
-			server.Stop();
-		}
+		});
 	}
 }
