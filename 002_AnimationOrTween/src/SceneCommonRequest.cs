@@ -287,6 +287,8 @@ public static class SceneCommonRequest
 		//画面構築
 		SceneRootInfo.applyDestroyList();
 		SceneRootInfo.clearEntryScene();
+		JSONscene.clearLoadGuard();
+		JSONsnd._callBGMLoad = false;
 		uber.parseEnd();
 		if( rebuild )
 		{

@@ -127,6 +127,19 @@ public class GachaTests
 			UnityEngine.Object.Destroy(gacha);
 			Engine.Step();
 			Assert.Equal(0, pjkDeckSystemData.getCardNum());
+
+			// The next screen's scene is filled once it has loaded.
+			Action<GameObject> scene = root => { if (root.name == "UI_next") CardScene.Add<UILabel>(root, "lbl_next_title"); };
+			Engine.LevelLoaded += scene;
+			try
+			{
+				TestEnv.Follow("scn_next");
+				Assert.Equal("つぎ", TestEnv.Text("lbl_next_title"));
+			}
+			finally
+			{
+				Engine.LevelLoaded -= scene;
+			}
 		});
 	}
 

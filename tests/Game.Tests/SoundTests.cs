@@ -74,6 +74,12 @@ public class SoundTests
 			Engine.Step();
 			Assert.False(scene.enabled);
 			Assert.Null(GameObject.Find("_bgm_2"));
+
+			// The next screen's reply has no BGM: its scene's track plays.
+			SceneCommonRequest.setNextRequest(FileManager._gRequestURL + "scn_mypage=true", "");
+			SceneCommonRequest.sceneJump(true);
+			new GameObject("bgm3").AddComponent<SystemPlayBGM>()._bgmNo = SystemSound.enmPrefabsBGM.bgm_zako;
+			Assert.Equal("snd_bgm_002", Playing("_bgm_2").clip.name);
 		}
 		finally
 		{
