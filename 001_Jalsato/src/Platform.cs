@@ -156,14 +156,12 @@ namespace Jalsato
 							string[] params_a = new string[param.Count];
 							foreach (var key in param.Keys)
 							{
-								params_a[i] = key + "=" + param[key];
+								params_a[i] = Uri.EscapeDataString(key) + "=" + Uri.EscapeDataString(param[key]);
 								i++;
 							}
-							// Keys and values are joined raw and the whole suffix is escaped in
-							// one pass. For example, {a: "1", b: "x y"} becomes "?a=1&b=x%20y".
-							// Escaping the whole suffix leaves '&' and '=' inside values
-							// unescaped, so they split pairs.
-							url += Uri.EscapeUriString("?" + String.Join("&", params_a));
+							// Each key and value is escaped on its own, so '&', '=' and '+' inside
+							// a value stay in it. For example, {a: "1", b: "x y"} becomes "?a=1&b=x%20y".
+							url += "?" + String.Join("&", params_a);
 						}
 					}
 					else
@@ -263,13 +261,14 @@ namespace Jalsato
 		public static string GetRequestAttribute()
 		{
 			string hash = null;
-			// Unlike the other calls this one has no platform check. Off Android the Java lookup
-			// is attempted anyway.
-			using (AndroidJavaClass cls_player = new AndroidJavaClass("net.jalsato.asdk.unity.JalsatoPlatformPlugin"))
+			if (Application.platform == RuntimePlatform.Android)
 			{
-				using (AndroidJavaObject obj_plugin = cls_player.CallStatic<AndroidJavaObject>("getInstance"))
+				using (AndroidJavaClass cls_player = new AndroidJavaClass("net.jalsato.asdk.unity.JalsatoPlatformPlugin"))
 				{
-					hash = obj_plugin.Call<string>("getPlatformArgs");
+					using (AndroidJavaObject obj_plugin = cls_player.CallStatic<AndroidJavaObject>("getInstance"))
+					{
+						hash = obj_plugin.Call<string>("getPlatformArgs");
+					}
 				}
 			}
 			Hashtable decoded = MiniJSON.JsonDecode(hash) as Hashtable;

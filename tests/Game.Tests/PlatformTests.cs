@@ -326,6 +326,14 @@ public class PlatformTests
 			SystemJalsatoSDKSignRequest missing = new SystemJalsatoSDKSignRequest("scn_missing=true");
 			TestEnv.RunUntil(() => missing._isDone);
 			Assert.True(missing._hasErrro);
+
+			// GET carries the parameters in the query: each value is escaped on its own.
+			int answered = 0;
+			System.Collections.Generic.Dictionary<string, string> query = new System.Collections.Generic.Dictionary<string, string>();
+			query.Add("q", "a&b=c+d");
+			Platform.SignRequest(FileManager._gRequestURL + "scn_mypage", "GET", query, (code, headers, text) => answered = code, null);
+			TestEnv.RunUntil(() => answered != 0);
+			Assert.Equal(1, TestEnv.Requests(server, "GET /scn_mypage?q=a%26b%3Dc%2Bd"));
 		}
 		finally
 		{
