@@ -66,9 +66,9 @@ public class AnimClipBinder : MonoBehaviour
 	{
 		if (anim_ != null && !anim_.isPlaying)
 		{
-			// Wraps to the first name once idx_ reaches the clip count. With one clip, only "idle"
-			// is ever played.
-			if (anim_.GetClipCount() <= idx_)
+			// Wraps to the first name once idx_ reaches the clip count or the number of names. With
+			// one clip, only "idle" is ever played.
+			if (anim_.GetClipCount() <= idx_ || ANIMS.Length <= idx_)
 			{
 				idx_ = 0;
 			}

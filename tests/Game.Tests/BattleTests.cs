@@ -222,4 +222,17 @@ public class BattleTests
 			server.Stop();
 		}
 	}
+
+	[Fact]
+	public void ClipBinderWrapsToItsFirstNameWhenItHasMoreClipsThanNames()
+	{
+		TestEnv.Clean();
+		AnimClipBinder binder = new GameObject("binder").AddComponent<AnimClipBinder>();
+		binder.modelRoot_ = new GameObject("model");
+		binder.clips_ = Array.ConvertAll(new[] { "idle", "search", "walk" }, name => new AnimationClip { name = name });
+		binder.clips_[0].wrapMode = WrapMode.ClampForever;
+		// "search" first, then back to "idle", which holds.
+		Engine.Run(3);
+		Assert.True(binder.getAnimation()["idle"].enabled);
+	}
 }
