@@ -209,7 +209,7 @@ public class CardSystem : MonoBehaviour {
 
 	/// <summary>
 	/// A card with a skill ranks above one without; when both have skills, cs_level decides. When
-	/// neither has a skill the result is -1, not 0.
+	/// neither has a skill the result is 0.
 	/// </summary>
 	private static int compareSkillHigh(pjkDeckDataCard left,pjkDeckDataCard right)
 	{
@@ -220,6 +220,9 @@ public class CardSystem : MonoBehaviour {
 			
 			return 1;
 		}
+		
+		if(!right.isSkill())
+			return 0;
 		
 		return -1;
 	}

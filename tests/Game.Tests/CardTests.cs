@@ -95,6 +95,14 @@ public class CardTests
 	}
 
 	[Fact]
+	public void TheSkillFirstSortTiesCardsWithoutASkill()
+	{
+		CardSystem.compareCardDelegate high = CardSystem.compareFunc[(int)CardSystem.enmSortType.Skill_High];
+		pjkDeckDataCard none = new pjkDeckDataCard(), other = new pjkDeckDataCard(), skill = new pjkDeckDataCard { cs_type = 1 };
+		Assert.Equal(new[] { 0, 0, 1, -1 }, new[] { high(none, other), high(none, none), high(skill, none), high(none, skill) });
+	}
+
+	[Fact]
 	public void ATappedCellOpensItsDetailWhichZoomsAndCloses()
 	{
 		Run(server =>
