@@ -157,9 +157,9 @@ public class SceneCompositeManualManager : SceneCompositeBase
 		//一番下の売るボタンの調整
 		GameObject composite_manual_sell_btn_obj = CompositeManager.getTargetObject("composite_manual_sell_btn_obj");
 		if( composite_manual_sell_btn_obj != null ){
-			// Keeps the cell's x and z and only changes the y of the sell button; evolution always
-			// uses the y for the full list.
-			Vector3 pos = card_cell_obj.transform.localPosition;
+			// Keeps the sell button's x and z and only changes its y; evolution always uses the y
+			// for the full list.
+			Vector3 pos = composite_manual_sell_btn_obj.transform.localPosition;
 			pos.y = (b_view_flag?-2625:-2080);
 			if( _isEvolution ){
 				pos.y = (-2625);

@@ -138,6 +138,7 @@ public class CompositeTests
 		Button("composite_manual_btn", go, manual, "selectMaterialCard");
 		Button("composite_manual_all_select_btn", go, manual, "setAllSelect");
 		Button("change_btn", go, manual, "selectBaseCard");
+		Make("composite_manual_sell_btn_obj", go).transform.localPosition = new Vector3(100, 0, 5);
 
 		SceneCompositeConfirmManager confirm = Screen<SceneCompositeConfirmManager>(Confirm);
 		go = Root(confirm);
@@ -312,6 +313,8 @@ public class CompositeTests
 			Out(Auto);
 			// Characters, materials and sell cards by ATK+DEF low; no gear, leader, deck card or base.
 			Assert.Equal("13,12,9,10,11,2,4,5,6,7", Cells("composite_manual_list"));
+			// The sell button goes below the list and keeps its own x and z.
+			Assert.Equal(new Vector3(100, -2625, 5), GameObject.Find("composite_manual_sell_btn_obj").transform.localPosition);
 
 			Tap("composite_manual_all_select_btn");
 			Assert.Equal("10", TestEnv.Text("composite_manual_coin_num_text"));
