@@ -101,8 +101,6 @@ public class SceneCompositeSelectManager : SceneCompositeBase
 			//素材カードリスト
 			if( _select_list == null ){ _select_list = CompositeManager.getTargetObject("composite_select_list"); }
 			if( _select_list != null ){ _select_list.SetActiveRecursively( false ); }
-			// Used after the null check above, so it throws when the list object cannot be found.
-			_select_list.SetActiveRecursively( false );
 			CompositeManager.setButtonActive("composite_btn", false);
 			CompositeManager.setButtonActive("composite_top_btn", false);
 		}

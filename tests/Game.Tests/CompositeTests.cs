@@ -388,6 +388,29 @@ public class CompositeTests
 	}
 
 	[Fact]
+	public void EvolutionWithNoCardsListedAndNoListObjectStillSetsUpTheSelectScreen()
+	{
+		StandInServer server = TestEnv.Start();
+		try
+		{
+			TestEnv.Request("scn_composite_evolution");
+			SceneCompositeSelectManager select = Screen<SceneCompositeSelectManager>(Select);
+			select._listObj = List(Root(select), "base_list", CardComponentList.enmListType.Type_Base, "sel_cell", select);
+			foreach (CardComponentData cell in select._listObj.GetComponentsInChildren<CardComponentData>())
+			{
+				cell.gameObject.SetActive(false);
+			}
+			Button("composite_btn", Root(select), select, "selectComposite");
+			Engine.Run(2);
+			Assert.False(GameObject.Find("composite_btn").GetComponent<UIButtonMessage>().enabled);
+		}
+		finally
+		{
+			server.Stop();
+		}
+	}
+
+	[Fact]
 	public void SellingShowsTheSumAsksConsentForAutoDeckCardsAndShowsTheResult()
 	{
 		Run("scn_composite", server =>
