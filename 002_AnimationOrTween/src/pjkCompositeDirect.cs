@@ -887,13 +887,13 @@ public class pjkCompositeDirect : MonoBehaviour
 					isEnd = true;
 				}
 
-				if(isEnd == false){
+				if(isEnd == false && IsEnableUI()){
 					m_Time = 0.0f;
 				}
 					
-				// A tap ends the stage at once. Without a tap, the end condition must hold for
-				// more than 1.5 seconds in a row, because m_Time is reset to zero on every frame
-				// the condition is false.
+				// A tap ends the stage at once. Without a tap, the gauge's end condition must hold
+				// for more than 1.5 seconds in a row, because m_Time is reset to zero on every
+				// frame the condition is false; without the UI the stage ends after 2 seconds.
 				if((isEnd && (m_Time > 1.5f)) || this.GetInput()){
 					PlayEffect(null);
 					if (m_ObjExpGauge != null) {

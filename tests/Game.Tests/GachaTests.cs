@@ -176,6 +176,20 @@ public class GachaTests
 	}
 
 	[Fact]
+	public void WithoutItsUiTheFusionEndsAfterTwoSeconds()
+	{
+		Run(() => { Fusion(); UnityEngine.Object.DestroyImmediate(Find("UI_composite_direct")); }, "scn_fusion_direct", server =>
+		{
+			pjkCompositeDirect direct = Find("direct").GetComponent<pjkCompositeDirect>();
+			TestEnv.RunUntil(() => direct.m_Step == pjkCompositeDirect.STEP.COMPOSITE);
+			Engine.RunSeconds(1.5f);
+			Assert.Equal(pjkCompositeDirect.STEP.COMPOSITE, direct.m_Step);
+			Engine.RunSeconds(1f);
+			Assert.True(direct.m_Step > pjkCompositeDirect.STEP.COMPOSITE);
+		});
+	}
+
+	[Fact]
 	public void AGachaTypeBeyondTheCartonsKeepsCartonOneAndTooFewCardsForAFusionAreAnError()
 	{
 		Run(() => Gacha(1), "scn_gacha", server => Assert.True(gacha.m_ObjectCarton[0].active && Find("gacha_product_card") == null));
