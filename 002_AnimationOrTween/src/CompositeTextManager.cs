@@ -307,13 +307,12 @@ public class CompositeTextManager : MonoBehaviour {
 	/// </summary>
 	public static	enmCampaignTarget	getCampaignTarget( string key )
 	{
-		// Stays -1 (Target_None) when the text is empty; TryParse sets it to 0 on a failed parse,
-		// which is Target_All.
+		// Stays -1 (Target_None) when the text is empty or not a number.
 		int	idx	= -1;
 		string	mes	= getDictionaryMessage(key);
 		if(!string.IsNullOrEmpty(mes))
 		{
-			int.TryParse(mes,out idx);
+			if(!int.TryParse(mes,out idx)) idx = -1;
 		}
 		// No range check: a parsed number outside the enum still casts, e.g. "7" gives an
 		// undefined enmCampaignTarget value.

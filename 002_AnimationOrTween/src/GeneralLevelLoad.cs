@@ -130,8 +130,8 @@ public class GeneralLevelLoad : MonoBehaviour
 
 	void waitLoadEnd()
 	{
-		// Missing progress list or a fullLoad without fader finishes at once.
-		if( _loadProgress == null || ( _fader == null && _fullLoad ) ) { 
+		// A missing progress list finishes at once; a fullLoad without fader waits for the capture.
+		if( _loadProgress == null ) { 
 			loadedEnd();
 			return;
 		} else if( _fader == null && _fullLoad ) {

@@ -326,13 +326,13 @@ public class JSONdeserializer
 	protected static bool getBool(DictionaryEntry de)
 	{
 		string text = de.Value.ToString();
-		// Accepts "true" or "false" exactly; anything else must be an integer, and nonzero means
-		// true.
-		if (string.Compare("true", text, false) == 0)
+		// Accepts "true" or "false" in any case; anything else must be an integer, and nonzero
+		// means true.
+		if (string.Compare("true", text, true) == 0)
 		{
 			return true;
 		}
-		if (string.Compare("false", text, false) == 0)
+		if (string.Compare("false", text, true) == 0)
 		{
 			return false;
 		}

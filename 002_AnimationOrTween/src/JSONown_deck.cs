@@ -5,9 +5,9 @@ public class JSONown_deck : JSONbase
 {
 	public int						cur_deck_no;		//現在のデックNo
 	/// <summary>
-	/// Defaults to four empty slots, which a null entry would break in the loop below.
+	/// Null when the reply has no list, and then the deck system is left as it is.
 	/// </summary>
-	public JSONdeck_info[]			deck_info_list  = new JSONdeck_info[4];		//デックリスト情報
+	public JSONdeck_info[]			deck_info_list;		//デックリスト情報
 
 	private pjkDeckDataDeck[]		deck_data_list;		//所持デック情報
 

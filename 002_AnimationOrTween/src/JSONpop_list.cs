@@ -26,10 +26,13 @@ public class JSONpop_list : JSONbase {
 				replacePopList(targetObject);
 				if(param_list != null)
 				{
-					// getCurrent maps the server's current value onto an index in param_list, so
-					// the same index works for both lookups.
+					// getCurrent maps the server's current value onto an index in param_list; a
+					// current that matches no value and lies past the list pushes nothing.
 					int	cur = getCurrent();
-					JSON_common.setPramToTargetLink(link_target, param_list[cur].key, param_list[cur].value);
+					if(cur < param_list.Length)
+					{
+						JSON_common.setPramToTargetLink(link_target, param_list[cur].key, param_list[cur].value);
+					}
 				}
 			}
 		}

@@ -29,9 +29,9 @@ public class JSONshift_info : JSONbase {
 			_shiftPosition = 0;
 			canMove = false;
 		}
-		else if(_shiftPosition > shift_list.Length)
+		else if(_shiftPosition >= shift_list.Length)
 		{
-			_shiftPosition = shift_list.Length;
+			_shiftPosition = shift_list.Length - 1;
 			canMove = false;
 		}
 		

@@ -120,6 +120,13 @@ public class BattleTests
 			TestEnv.RunUntil(() => SystemDataShift.searchShift("mission_steps")._shiftPosition == 2);
 			Engine.Run(10);
 			Assert.Equal("cam_m2", cam.animation.clip.name);
+
+			// Past the last step, forward or set to the step count, the last step stays.
+			JSONshift_info steps = SystemDataShift.searchShift("mission_steps");
+			Assert.False(steps.move(1));
+			Assert.Equal(2, steps._shiftPosition);
+			Assert.False(steps.set(3));
+			Assert.NotNull(steps._currentShift);
 		}
 		finally
 		{

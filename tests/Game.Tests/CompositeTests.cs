@@ -505,4 +505,21 @@ public class CompositeTests
 			Assert.Equal("8,7,6,5,4,2,3,1,11,10", Cells("composite_sell_list"));
 		});
 	}
+
+	[Fact]
+	public void ACampaignTargetThatIsNoNumberTargetsNoCard()
+	{
+		JSONdictionary.DataBase["fusion_exp_campaign"] = "all";
+		JSONdictionary.DataBase["fusion_price_campaign"] = "2";
+		try
+		{
+			Assert.Equal(CompositeTextManager.enmCampaignTarget.Target_None, CompositeTextManager.getFusionExpCampaignTarget());
+			Assert.Equal(CompositeTextManager.enmCampaignTarget.Target_MetalGear, CompositeTextManager.getFusionPriceCampaignTarget());
+		}
+		finally
+		{
+			JSONdictionary.DataBase.Remove("fusion_exp_campaign");
+			JSONdictionary.DataBase.Remove("fusion_price_campaign");
+		}
+	}
 }

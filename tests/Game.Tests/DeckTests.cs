@@ -206,6 +206,17 @@ public class DeckTests
 	}
 
 	[Fact]
+	public void AnOwnDeckReplyWithoutItsListKeepsTheDecks()
+	{
+		TestEnv.Clean();
+		pjkDeckDataDeck[] decks = pjkDeckSystemData._ownDeckList;
+		JSONown_deck own = new JSONown_deck();
+		own.parse(new System.Collections.Hashtable { { "cur_deck_no", 1L } });
+		own.onPostLoadScene();
+		Assert.Same(decks, pjkDeckSystemData._ownDeckList);
+	}
+
+	[Fact]
 	public void CardsArePlacedUnderTheCostLimitThenSubmittedOrCancelled()
 	{
 		StandInServer server = TestEnv.Start();

@@ -78,12 +78,16 @@ public class DownloadTests
 			TestEnv.Follow("scn_mypage");
 			TestEnv.Request("scn_link");
 
-			// The back stack is empty, so BACK goes to the title with a full scene change.
+			// The back stack is empty, so BACK goes to the title with a full scene change, once the
+			// screen is captured.
 			UICamera.Tap(GameObject.Find("btn_back"));
 			Assert.True(GeneralDrawCapture._isAlive);
 			Engine.Step();
-			Assert.Equal("scn_title", Application.loadedLevelName);
 			Assert.NotNull(GeneralCreateCapture._gBuffer);
+			Assert.NotNull(GameObject.Find("lbl_link_title"));
+			Engine.Step();
+			Assert.Null(GameObject.Find("lbl_link_title"));
+			Assert.Equal("scn_title", Application.loadedLevelName);
 			Assert.True(SceneLoadTips._isShow);
 			Assert.Equal(GeneralLoadMessage._gTips, TestEnv.Text("window_tips(Clone)/Tips"));
 

@@ -165,6 +165,15 @@ public class RequestTests
 	}
 
 	[Fact]
+	public void ReplyBooleansAreTakenInAnyCase()
+	{
+		JSONmission_event e = new JSONmission_event();
+		e.parse(new System.Collections.Hashtable { { "auto_shift", true }, { "wipe_shift", false } });
+		Assert.True(e.auto_shift);
+		Assert.False(e.wipe_shift);
+	}
+
+	[Fact]
 	public void BackLinkAndBackKeyReturnToThePreviousScreen()
 	{
 		StandInServer server = TestEnv.Start();

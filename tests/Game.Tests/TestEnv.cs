@@ -37,6 +37,7 @@ public static class TestEnv
 		}
 		JSONsnd._callBGMLoad = false;
 		CompositeManager._result_back_no = false;
+		GeneralCreateCapture._gBuffer = null;
 		((System.Collections.IList)typeof(SoundBGM).GetField("__gFader", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
 		Directory.CreateDirectory(CachePath);
 		foreach (string file in Directory.GetFiles(CachePath))

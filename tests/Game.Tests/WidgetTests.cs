@@ -315,6 +315,20 @@ public class WidgetTests
 	}
 
 	[Fact]
+	public void APopupListWhoseCurrentMatchesNoParamPushesNothingAndTheReplyGoesOn()
+	{
+		Serve(server =>
+		{
+			Make<utlUIPopupList>("pop");
+			JSONlink link = Link("go");
+			TestEnv.Screen("btn_ok");
+			TestEnv.Request("scn_widgets_pop_none");
+			Assert.Null(link.getParam("n"));
+			Assert.Equal("ok", TestEnv.Text("btn_ok/Label"));
+		});
+	}
+
+	[Fact]
 	public void ImagesTakeTheBundleTextureAndTheGearPartsSprite()
 	{
 		Serve(server =>
