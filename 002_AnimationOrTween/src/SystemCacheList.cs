@@ -61,9 +61,11 @@ public class SystemCacheList : SystemGlobalBase
 		CacheInfo info = new CacheInfo();
 		info.fixCount = 1;
 		
-		// A name that is not found resets the value to default, so fixCount is 0 then, not the 1
-		// set above.
-		_data.TryGetValue( name, out info );
+		// A name that is not found keeps the fixCount 1 set above: it still needs a download.
+		if( _data.ContainsKey( name ) )
+		{
+			info = _data[ name ];
+		}
 		
 		return info;
 	}

@@ -229,12 +229,12 @@ public static class SystemError {
 		
 		// ■■ エラー表示 ■■ //
 		GameObject obj = Object.Instantiate(Resources.Load(SystemResource._gUIPath + _gErrorWindowFileName)) as GameObject;
-		SystemErrorMessageShow sems = obj.GetComponent<SystemErrorMessageShow>();
+		SystemErrorMessageShow sems = obj != null ? obj.GetComponent<SystemErrorMessageShow>() : null;
 		Dictionary< string, string > errorMessage = GeneralLocaleMessage.load( _gErrorTextFileName );
 
 		// エラーコード別に別のメッセージを登録
-		sems._link = _gExtraLink;
 		if (sems != null && errorMessage != null){
+			sems._link = _gExtraLink;
 			string message = string.Empty;
 			try{
 				switch (__gErrorCode) {

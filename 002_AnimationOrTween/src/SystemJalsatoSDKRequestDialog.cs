@@ -210,7 +210,7 @@ public class SystemJalsatoSDKRequestDialog : MonoBehaviour
 
 			//リンクされているリンクを取得
 			utlUILink link = getLinkTarget( checkbox.link_target[0] );
-			if(checkbox.isChecked)
+			if(checkbox.isChecked && link != null)
 			{
 				//自分からユーザーIDのパラメーターを設定して
 				string user_id = link._link.getParam( checkbox.param.key );

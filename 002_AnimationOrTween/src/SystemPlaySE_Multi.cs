@@ -16,7 +16,7 @@ private GameObject _seObj;
 private bool _playOnFrame;
 
 /// <summary>
-/// se_max means no sound; playSE then turns off the component.
+/// se_max means no sound; playSE then plays nothing.
 /// </summary>
 public SystemSound.enmPrefabsSE _sePayment = SystemSound.enmPrefabsSE.se_max;
 public SystemSound.enmPrefabsSE _seLink = SystemSound.enmPrefabsSE.se_max;
@@ -58,7 +58,6 @@ private void playSE(SystemSound.enmPrefabsSE se)
 	if (!SystemSound.isPlaySE)	return;
 	if ((int)se < 0 || se >= SystemSound.enmPrefabsSE.se_max)
 	{
-		this.enabled = false;
 		return;
 	}
 	// Only one sound per frame; Update clears the flag, so the first of several events in the same

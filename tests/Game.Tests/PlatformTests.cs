@@ -266,6 +266,17 @@ public class PlatformTests
 			TestEnv.Settle();
 			Assert.Equal("", ((ArrayList)LastShown(RequestDialogPlugin.getInstance().shown)["to_user_id"])[0]);
 			Assert.Equal(2, TestEnv.Requests(server, "scn_next=true"));
+
+			// A ticked box whose link target is missing is skipped; the friend's box still counts.
+			utlUICheckbox gone = new GameObject("chk_gone").AddComponent<utlUICheckbox>();
+			gone.link_target = new string[] { "friend_gone" };
+			gone.isChecked = true;
+			request._targets = new utlUICheckbox[] { gone, check };
+			UICamera.Tap(check.gameObject);
+			request.showRequestDialog();
+			TestEnv.RunUntil(() => TestEnv.Requests(server, "scn_next=true") == 3);
+			TestEnv.Settle();
+			Assert.Equal("2001", ((ArrayList)LastShown(RequestDialogPlugin.getInstance().shown)["to_user_id"])[0]);
 		}
 		finally
 		{

@@ -265,6 +265,9 @@ public class RequestTests
 			server.Stop();
 			UICamera.Tap(GameObject.Find("window_err(Clone)/OKButton"));
 			TestEnv.Settle();
+			// A further error while that window is open keeps the one window.
+			SystemError._gErrorCode = SystemError.CODE.MISSING_FILE;
+			Assert.Single(Object.FindObjectsOfType(typeof(SystemErrorMessageShow)));
 			// The second failure in a row opens a second window, whose OK reloads the title.
 			Assert.True(UICamera.Tap(GameObject.Find("window_err(Clone)/OKButton")));
 			TestEnv.Settle();

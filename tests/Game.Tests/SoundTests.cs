@@ -155,6 +155,17 @@ public class SoundTests
 		button.SendMessage("OnLinkPayment");
 		Assert.NotNull(GameObject.Find("SE(se_ng)"));
 
+		// A slot left without a sound plays nothing, and the other slots still play once a frame.
+		SystemPlaySE_Multi quiet = new GameObject("btn_quiet").AddComponent<SystemPlaySE_Multi>();
+		quiet._seClick = SystemSound.enmPrefabsSE.se_recover;
+		quiet._sePayment = SystemSound.enmPrefabsSE.se_codec;
+		quiet.SendMessage("ButtonLinkTrigger");
+		quiet.SendMessage("OnClick");
+		Engine.Step();
+		quiet.SendMessage("OnLinkPayment");
+		Assert.NotNull(GameObject.Find("SE(se_recover)"));
+		Assert.NotNull(GameObject.Find("SE(se_codec)"));
+
 		SystemPlaySESupport support = button.AddComponent<SystemPlaySESupport>();
 		support._playSE = SE(SystemSound.enmPrefabsSE.se_select);
 		support._wait_msec = 250;
@@ -174,6 +185,8 @@ public class SoundTests
 		}
 		Assert.True(first == null);
 		Assert.Equal(6, Object.FindObjectsOfType(typeof(SoundSE)).Length);
+		SoundSE.forceStopAll();
+		Assert.Empty(Object.FindObjectsOfType(typeof(SoundSE)));
 	}
 
 	[Fact]
