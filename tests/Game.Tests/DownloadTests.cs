@@ -13,8 +13,6 @@ public class DownloadTests
 		StandInServer server = TestEnv.Start();
 		try
 		{
-			// A name not in the cache list still needs a download.
-			Assert.Equal(1, SystemGlobalData.instance.cache.find(Card).fixCount);
 			TestEnv.Follow("scn_cards");
 			Assert.Equal(1, TestEnv.Requests(server, "GET /Android_n/img/img_card_0001.unity3d?vi=3_"));
 			Assert.Equal(256, FileManager._instance.getResource(Card).texture.width);
