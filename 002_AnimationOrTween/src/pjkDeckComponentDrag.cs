@@ -90,6 +90,16 @@ public class pjkDeckComponentDrag : MonoBehaviour {
 		}
 	}
 
+	void OnDestroy() {
+		// The listener outlives this component, so its callbacks are taken back.
+		UIEventListener thisButton = gameObject.GetComponent<UIEventListener>();
+		if(thisButton != null) {
+			thisButton.onDrag		-= dragCard;
+			thisButton.onDrop		-= dropCard;
+			thisButton.onPress		-= pressOffCard;
+		}
+	}
+
 	GameObject getRootInfo(GameObject obj) {
 		if(obj == null) {
 			return null;

@@ -217,6 +217,24 @@ public class DeckTests
 	}
 
 	[Fact]
+	public void ACardDroppedOrReleasedNoLongerFollowsADrag()
+	{
+		TestEnv.Clean();
+		foreach (string end in new string[] { "OnDrop", "OnPress" })
+		{
+			GameObject card = new GameObject("card");
+			card.AddComponent<UIEventListener>();
+			card.AddComponent<pjkDeckComponentDrag>();
+			Engine.Step();
+			UICamera.Notify(card, "OnDrag", new Vector2(5, 0));
+			Assert.Equal(5, card.transform.localPosition.x);
+			UICamera.Notify(card, end, end == "OnPress" ? (object)false : null);
+			UICamera.Notify(card, "OnDrag", new Vector2(5, 0));
+			Assert.Equal(5, card.transform.localPosition.x);
+		}
+	}
+
+	[Fact]
 	public void CardsArePlacedUnderTheCostLimitThenSubmittedOrCancelled()
 	{
 		StandInServer server = TestEnv.Start();
