@@ -237,6 +237,9 @@ public class CardSystem : MonoBehaviour {
 			return -1;
 		}
 		
+		if(!right.isSkill())
+			return 0;
+		
 		return 1;
 	}
 

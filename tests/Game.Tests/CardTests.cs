@@ -100,6 +100,8 @@ public class CardTests
 		CardSystem.compareCardDelegate high = CardSystem.compareFunc[(int)CardSystem.enmSortType.Skill_High];
 		pjkDeckDataCard none = new pjkDeckDataCard(), other = new pjkDeckDataCard(), skill = new pjkDeckDataCard { cs_type = 1 };
 		Assert.Equal(new[] { 0, 0, 1, -1 }, new[] { high(none, other), high(none, none), high(skill, none), high(none, skill) });
+		CardSystem.compareCardDelegate low = CardSystem.compareFunc[(int)CardSystem.enmSortType.Skill_Low];
+		Assert.Equal(new[] { 0, 0, -1, 1 }, new[] { low(none, other), low(none, none), low(skill, none), low(none, skill) });
 	}
 
 	[Fact]
