@@ -75,8 +75,9 @@ public class SceneCardListManager : MonoBehaviour {
 			SystemGlobalData.save();	//保存	
 		}
 		
-		// Cleared so the setup runs again when the object is enabled.
+		// Cleared so the setup and the leader step run again when the object is enabled.
 		_initSetting = false;
+		_initLeaderSetting = false;
 		
 		if(_listObj)
 			_listObj.Initialize();

@@ -144,6 +144,21 @@ public class CardTests
 	}
 
 	[Fact]
+	public void TheLeaderCellIsShownAgainWhenTheListComesBack()
+	{
+		Run(server =>
+		{
+			GameObject root = CardScene.Manager.transform.parent.gameObject;
+			Assert.True(CardScene.Manager._leaderCell.active);
+			root.SetActive(false);
+			root.SetActive(true);
+			TestEnv.Follow("scn_card_list");
+			Assert.True(CardScene.Manager._leaderCell.active);
+			Assert.False(CardScene.Manager._dummyCell.active);
+		});
+	}
+
+	[Fact]
 	public void ALeaderButtonSendsItsCardAndSwapsItWithTheLeader()
 	{
 		Run(server =>
