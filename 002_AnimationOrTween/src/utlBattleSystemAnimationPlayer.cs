@@ -106,7 +106,7 @@ public class utlBattleSystemAnimationPlayer : MonoBehaviour
         this.gameObject.animation.clip  = this.gameObject.animation.GetClip( args[0]);
         if(this.gameObject.animation[args[0]] != null)
         {
-            _time           = float.Parse( args[1]);
+            _time           = float.Parse( args[1], System.Globalization.CultureInfo.InvariantCulture);
             this.gameObject.animation[args[0]].time = _time;
 
             this.gameObject.animation[args[0]].speed = 1.0f;
@@ -123,6 +123,6 @@ public class utlBattleSystemAnimationPlayer : MonoBehaviour
             this.gameObject.animation.Play();
         }
 
-        _timeScale      = float.Parse(args[2]);
+        _timeScale      = float.Parse(args[2], System.Globalization.CultureInfo.InvariantCulture);
     }
 }

@@ -148,12 +148,13 @@ public class utlBattleSystemBattlePlayer : MonoBehaviour
             _target.AddComponent<utlBattleSystemEffectRuntime>();
         }
 
-        // A missing animation bundle ends init early, which leaves _manager and _cutTable null;
-        // changeCut then does nothing.
+        // A missing animation bundle ends init early and disables the component, which leaves
+        // _manager and _cutTable null; changeCut then does nothing.
         resource    = manager.getResource(_animName + GeneralFileExtInfo._gAssetBundleExtention);
         if(resource == null
         || resource.assetBundle == null)
         {
+            base.enabled = false;
             return;
         }
         

@@ -86,7 +86,7 @@ public class utlBattleSystemProcedureBase : MonoBehaviour
         foreach (StaticCutData data in sta._cutData)
         {
             List<string> hideList = new List<string>();
-            string[] strArray = (data._hideMeshList != null) ? data._hideMeshList : sta._defaultHide;
+            string[] strArray = (data._hideMeshList != null && data._hideMeshList.Length > 0) ? data._hideMeshList : sta._defaultHide;
             foreach (string str in strArray)
             {
                 hideList.Add(str);

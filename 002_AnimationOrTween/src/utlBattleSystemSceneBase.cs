@@ -1043,9 +1043,8 @@ public class utlBattleSystemSceneBase : MonoBehaviour
             }
         }
 
-        // The camera loop runs only when the older _cameraClips array is non-null, even though the
-        // values are written into _cameraData.
-        if (cut._cameraClips != null)
+        // The camera loop runs whenever the cut has _cameraData, where the values are written.
+        if (cut._cameraData != null)
         {
             foreach (Camera cam in camera)
             {

@@ -40,10 +40,10 @@ public class utlEffectParticleScale : MonoBehaviour {
 		{
 			return;
 		}
-		// Divides back out at destroy, which only restores the start values if the scale matches
-		// the last Update.
-		_particle.startSize = _particleSizeBase / gameObject.transform.localScale.magnitude;
-		_particle.startSpeed = _particleSpeedBase / gameObject.transform.localScale.magnitude;
+		// Multiplies back in at destroy, the reverse of initParticle, which restores the start
+		// values while the scale is the one they were taken at.
+		_particle.startSize = _particleSizeBase * gameObject.transform.localScale.magnitude;
+		_particle.startSpeed = _particleSpeedBase * gameObject.transform.localScale.magnitude;
 	}
 
 	/// <summary>

@@ -152,7 +152,7 @@ public class utlEffectSoundPlay : MonoBehaviour {
 		{
 			_time									= 0.0f;
 			_trigered								= false;
-			if(_param._fadeTime<=0.0001f)
+			if(_param._fadeTime>0.0001f)
 			{
 				_fadedIn							= false;
 			}

@@ -198,6 +198,33 @@ public class BattleTests
 	}
 
 	[Fact]
+	public void BattleWithoutItsAnimationBundleStopsItsPlayer()
+	{
+		StandInServer server = TestEnv.Start();
+		try
+		{
+			GameObject go = new GameObject("template");
+			go.SetActive(false);
+			utlBattleSystemTestTemplate template = go.AddComponent<utlBattleSystemTestTemplate>();
+			template._storyCheckData = new[] { "cut1" };
+			template._importTextData = Text("model_test\\nstage_test\\neffect_test");
+			template._targetBattleName = "battle_test";
+			template._targetBattle = Prefab("battle_test").GetComponent<utlBattleSystemBattleProcedure>();
+			go.SetActive(true);
+
+			// The cuts still play; the player without its clips is off instead of failing each frame.
+			GameObject cam = null;
+			TestEnv.RunUntil(() => (cam = GameObject.Find("__Camera")) != null);
+			Assert.Equal("cam_cut1", cam.animation.clip.name);
+			Assert.False(((Behaviour)UnityEngine.Object.FindObjectOfType(typeof(utlBattleSystemBattlePlayer))).enabled);
+		}
+		finally
+		{
+			server.Stop();
+		}
+	}
+
+	[Fact]
 	public void MissionStoryTemplateWipesToTheNextCutOnEachClick()
 	{
 		StandInServer server = TestEnv.Start();
@@ -241,5 +268,101 @@ public class BattleTests
 		// "search" first, then back to "idle", which holds.
 		Engine.Run(3);
 		Assert.True(binder.getAnimation()["idle"].enabled);
+	}
+
+	[Fact]
+	public void AnimationTriggerReadsItsDotNumbersInAnyCulture()
+	{
+		TestEnv.Clean();
+		System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+		try
+		{
+			System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+			utlBattleSystemAnimationPlayer player = new GameObject("model").AddComponent<utlBattleSystemAnimationPlayer>();
+			player.addClip("attack", new AnimationClip { name = "attack" });
+			player.doTriggerEx("attack:0.5:2.0");
+			AnimationState state = player.animation["attack"];
+			Assert.Equal(0.5f, state.time);
+			// Two frames: the first adds nothing, the second a frame at twice the speed.
+			Engine.Run(2);
+			Assert.Equal(0.5f + 2 * Time.deltaTime, state.time, 4);
+		}
+		finally
+		{
+			System.Globalization.CultureInfo.CurrentCulture = culture;
+		}
+	}
+
+	[Fact]
+	public void StaticCutWithAnEmptyHideListHidesTheModelsHiddenMeshes()
+	{
+		TestEnv.Clean();
+		GameObject model = new GameObject("stage");
+		GameObject cover = new GameObject("cover");
+		cover.transform.parent = model.transform;
+		cover.AddComponent<Renderer>().enabled = false;
+		utlBattleSystemProcedureBase.StaticDataList stage = new utlBattleSystemProcedureBase.StaticDataList();
+		stage._model = model;
+		stage._cutData = new[] { new utlBattleSystemProcedureBase.StaticCutData { _name = "cut1", _hideMeshList = new string[0] } };
+		System.Collections.Generic.List<string> hidden = new System.Collections.Generic.List<string>();
+		utlBattleSystemProcedureBase.initDefaultHideName(model.transform, ref hidden);
+		stage._defaultHide = hidden.ToArray();
+		utlBattleSystemProcedureBase.initStaticObjectHide(stage);
+		utlBattleSystemProcedureBase.setStaticModelParam("cut1", stage);
+		Assert.False(cover.renderer.enabled);
+	}
+
+	[Fact]
+	public void SceneFeedbackWritesTheCameraAfterItsClipsAreMigrated()
+	{
+		TestEnv.Clean();
+		utlBattleSystemSceneBase scene = new GameObject("scene").AddComponent<utlBattleSystemSceneBase>();
+		GameObject cam = utlBattleSystemProcedureBase.createCamera();
+		cam.animation.clip = new AnimationClip { name = "cam_cut1" };
+		cam.GetComponent<CameraFog>()._fogColor = Color.red;
+		cam.GetComponent<ColorFilter>()._color = Color.gray;
+
+		// Migrated: the old clips are gone, the values go into the camera data.
+		utlBattleSystemSceneBase.CutInfo cut = new utlBattleSystemSceneBase.CutInfo { _cameraClips = new[] { cam.animation.clip } };
+		scene.convertCameraData(cut);
+		utlBattleSystemSceneBase.feedbackSceneData(cut, null, new[] { cam.camera });
+		Assert.Equal(Color.red, cut._cameraData[0]._fogColor);
+		Assert.Equal(Color.gray, cut._cameraData[0]._colorFilterColor);
+
+		// Old clips without camera data: nothing to write into.
+		utlBattleSystemSceneBase.feedbackSceneData(new utlBattleSystemSceneBase.CutInfo { _cameraClips = new[] { cam.animation.clip } }, null, new[] { cam.camera });
+	}
+
+	[Fact]
+	public void ParticleScaleGivesBackTheStartValuesWhenRemoved()
+	{
+		TestEnv.Clean();
+		GameObject go = new GameObject("effect");
+		go.transform.localScale = new Vector3(2, 2, 2);
+		ParticleSystem particle = go.AddComponent<ParticleSystem>();
+		particle.startSize = 2;
+		particle.startSpeed = 4;
+		utlEffectParticleScale scale = go.AddComponent<utlEffectParticleScale>();
+		Engine.Step();
+		UnityEngine.Object.Destroy(scale);
+		Engine.Step();
+		Assert.Equal(2f, particle.startSize, 4);
+		Assert.Equal(4f, particle.startSpeed, 4);
+	}
+
+	[Fact]
+	public void EffectSoundResetWithoutFadeTimeKeepsItsVolume()
+	{
+		TestEnv.Clean();
+		// As an effect bundle holds it (its RequireComponent names AudioClip, so AddComponent can't add it).
+		GameObject effect = (GameObject)AssetBundle.CreateFromMemory(Encoding.UTF8.GetBytes("{\"mainAsset\":{\"type\":\"GameObject\",\"name\":\"effect\",\"components\":[{\"type\":\"AudioSource\",\"fields\":{\"clip\":{\"name\":\"se_effect\",\"m_length\":1}}},{\"type\":\"utlEffectSoundPlay\",\"fields\":{\"_param\":{\"_isFadeIn\":true,\"_isRepeat\":true}}}]}}")).assetBundle.mainAsset;
+		GameObject go = (GameObject)UnityEngine.Object.Instantiate(effect);
+		AudioSource source = go.audio;
+		utlEffectSoundPlay sound = go.GetComponent<utlEffectSoundPlay>();
+		Engine.Run(2);
+		sound.resetTime();
+		Engine.Run(2);
+		Assert.Equal(SystemGlobalData.getSeVolume(), source.volume);
+		Assert.NotEqual(0f, source.volume);
 	}
 }
