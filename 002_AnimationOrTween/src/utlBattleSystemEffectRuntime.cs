@@ -39,15 +39,15 @@ public class utlBattleSystemEffectRuntime : MonoBehaviour
         if (obj2 != null)
         {
             string[] strArray2 = strArray[2].Split(new char[] { '(', ',', ')' }, System.StringSplitOptions.RemoveEmptyEntries);
-            float x = float.Parse(strArray2[0]);
-            float y = float.Parse(strArray2[1]);
-            float z = float.Parse(strArray2[2]);
+            float x = float.Parse(strArray2[0], System.Globalization.CultureInfo.InvariantCulture);
+            float y = float.Parse(strArray2[1], System.Globalization.CultureInfo.InvariantCulture);
+            float z = float.Parse(strArray2[2], System.Globalization.CultureInfo.InvariantCulture);
             obj2.transform.position = new Vector3(x, y, z);
             strArray2 = strArray[3].Split(new char[] { '(', ',', ')' }, System.StringSplitOptions.RemoveEmptyEntries);
-            float num4 = float.Parse(strArray2[0]);
-            float num5 = float.Parse(strArray2[1]);
-            float num6 = float.Parse(strArray2[2]);
-            float num7 = float.Parse(strArray2[3]);
+            float num4 = float.Parse(strArray2[0], System.Globalization.CultureInfo.InvariantCulture);
+            float num5 = float.Parse(strArray2[1], System.Globalization.CultureInfo.InvariantCulture);
+            float num6 = float.Parse(strArray2[2], System.Globalization.CultureInfo.InvariantCulture);
+            float num7 = float.Parse(strArray2[3], System.Globalization.CultureInfo.InvariantCulture);
             obj2.transform.rotation = new Quaternion(num4, num5, num6, num7);
             _tempInstances.Add(obj2);
         }
