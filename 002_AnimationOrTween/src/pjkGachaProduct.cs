@@ -680,11 +680,10 @@ public class pjkGachaProduct : MonoBehaviour
 		{
 			UIButtonMessage buttonMessage = button.GetComponent<UIButtonMessage>();
 
-			// Reports true whenever the button's message is enabled on release; it does not check
-			// for a click this frame.
+			// Reports a click this frame while the button's message is enabled on release.
 			if (buttonMessage != null && buttonMessage.enabled && buttonMessage.trigger == UIButtonMessage.Trigger.OnRelease)
 			{
-				return true;
+				return Input.GetMouseButtonUp(0);
 			}
 
 			return false;

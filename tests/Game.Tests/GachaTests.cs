@@ -62,6 +62,7 @@ public class GachaTests
 		{
 			CardScene.Add<BoxCollider>(ui, "gacha_product_" + button + "_btn");
 		}
+		CardScene.Add<UIButtonMessage>(ui, "gacha_product_back_btn").trigger = UIButtonMessage.Trigger.OnRelease;
 		CardScene.Add<UISprite>(ui, "gacha_product_card/gacha_product_card_card_img");
 		CardScene.Child(ui, "gacha_product_card/gacha_product_card_new_get");
 		CardScene.Add<UILabel>(ui, "gacha_product_card/gacha_product_card_rare_text");
@@ -123,6 +124,13 @@ public class GachaTests
 			Assert.Null(Find("gacha_product_next_btn"));
 			Assert.Null(Find("gacha_product_card_new_get"));
 			Assert.Equal("N カード02 img_card_0002_l", TestEnv.Text("gacha_product_card_rare_text") + " " + TestEnv.Text("gacha_product_result_info_text") + " " + Sprite("gacha_product_card_card_img"));
+
+			// The last card stays until its back button is tapped.
+			Engine.Run(5);
+			Assert.Equal(pjkGachaProduct.STEP.GACHA_END_WAIT_LAST, gacha.m_Step);
+			UICamera.Tap(Find("gacha_product_back_btn"));
+			Engine.Step();
+			Assert.Equal(pjkGachaProduct.STEP.GACHA_END_EXIT, gacha.m_Step);
 
 			UnityEngine.Object.Destroy(gacha);
 			Engine.Step();
