@@ -242,6 +242,22 @@ public class WidgetTests
 	}
 
 	[Fact]
+	public void TickerWithoutSlideUnderAPanelAlsoBringsTheNext()
+	{
+		Serve(server =>
+		{
+			utlUIInfobar bar = Make<utlUIInfobar>("info");
+			bar.gameObject.AddComponent<UIPanel>();
+			bar.label = Make<UILabel>("text", bar);
+			bar._No_SlideAnimation_Flg = true;
+			TestEnv.Request("scn_widgets_ticker");
+			Assert.Equal("A", bar.label.text);
+			TestEnv.RunUntil(() => bar.label.text == "B");
+			Assert.Equal(0, X(bar.label));
+		});
+	}
+
+	[Fact]
 	public void BannerAdvancesTurnsOnASwipeAndFollowsTheLinkOfTheOneShown()
 	{
 		Serve(server =>
