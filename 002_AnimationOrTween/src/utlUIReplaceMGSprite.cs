@@ -150,10 +150,10 @@ public class utlUIReplaceMGSprite : MonoBehaviour {
 
     void LateUpdate() {
 
-        if (_targetObject.GetComponent<UISprite>() != null) {
-            // Every UISprite on the target object is removed, not just the first one. Once that
-            // happens, the stored _target compares equal to null in Unity, so the first branch
-            // below runs.
+        if (_targetObject.GetComponent<UISprite>() != null && !(_target is utlUIMGSprite)) {
+            // A target that is not yet an MGSprite goes: every UISprite on the target object is
+            // removed, not just the first one. Once that happens, the stored _target compares
+            // equal to null in Unity, so the first branch below runs.
             while (_targetObject.GetComponent<UISprite>() != null) {
                 DestroyImmediate(_targetObject.GetComponent<UISprite>());
             }

@@ -367,6 +367,12 @@ public class WidgetTests
 			Assert.Equal("sys_tex_gearparts", parts.atlas.spriteMaterial.GetTexture("_SubTex").name);
 			int[] flags = (int[])typeof(utlUIMGSprite).GetField("_parts_flg", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(parts);
 			Assert.Equal(new int[] { 0, 1, 0, 1 }, flags[0..4]);
+
+			// A second reply keeps the MGSprite and its settings.
+			parts.depth = 3;
+			TestEnv.Request("scn_widgets_img");
+			Assert.Same(parts, mg.GetComponent<UISprite>());
+			Assert.Equal(3, parts.depth);
 		});
 	}
 
