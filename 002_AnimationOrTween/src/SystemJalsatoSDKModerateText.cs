@@ -197,6 +197,9 @@ public class SystemJalsatoSDKModerateText : MonoBehaviour
 	
 	private void createFailedModerateFunction(string obj)
 	{
+		GeneralNowLoad.destroyLoad();
+		SceneCommonRequest.unlockEnableInput();
+		initialize();
 	}
 	private void setParams()
 	{

@@ -1,7 +1,7 @@
 // Stand-in for the SDK's Java class net.jalsato.asdk.unity.ModeratedTextPlugin: the platform's
 // store of user-typed texts under moderation. A text is kept under a new id and the answer
 // {"textId": id} reaches the receiver on the next frame ("guid:json" on OnSuccess); an empty text
-// is refused (OnFailure).
+// is refused (OnFailure), and so is the next text after a test's own call to failNext.
 using System.Collections.Generic;
 using System.Text.Json;
 using com.unity3d.player;
@@ -14,18 +14,28 @@ namespace net.jalsato.asdk.unity
 
 		private readonly Dictionary<string, string> _texts = new Dictionary<string, string>();
 		private int _lastId;
+		private bool _failNext;
 
 		public static ModeratedTextPlugin getInstance()
 		{
 			return _instance;
 		}
 
+		/// <summary>
+		/// Stand-in entry point for tests only: the platform refuses the next text.
+		/// </summary>
+		public static void failNext()
+		{
+			_instance._failNext = true;
+		}
+
 		public void create(string receiverName, string guid, string text)
 		{
 			int generation = UnityPlayer.listen();
-			if (string.IsNullOrEmpty(text))
+			if (string.IsNullOrEmpty(text) || _failNext)
 			{
-				UnityPlayer.send(generation, receiverName, "OnFailure", guid + ":" + JsonSerializer.Serialize("empty text"), 1);
+				_failNext = false;
+				UnityPlayer.send(generation, receiverName, "OnFailure", guid + ":" + JsonSerializer.Serialize("refused text"), 1);
 				return;
 			}
 			_lastId++;

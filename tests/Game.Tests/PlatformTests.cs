@@ -307,6 +307,13 @@ public class PlatformTests
 			TestEnv.Request("scn_comment");
 
 			moderate._targetInput[0].SendMessage("OnInput", "よろしく");
+			// A refused text ends the try: the loading goes and input is free again.
+			ModeratedTextPlugin.failNext();
+			post.SendMessage("TriggerModerateText");
+			Engine.Run(5);
+			Assert.Null(GameObject.Find("__nowLoad"));
+			Assert.True(SceneCommonRequest._isEnableJump);
+
 			post.SendMessage("TriggerModerateText");
 			TestEnv.RunUntil(() => TestEnv.Requests(server, "scn_next=true") == 1);
 			TestEnv.Settle();
