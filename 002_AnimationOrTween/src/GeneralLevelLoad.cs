@@ -148,9 +148,9 @@ public class GeneralLevelLoad : MonoBehaviour
 				}
 			}
 
-			// Compares against all requested names, so a name that cannot be streamed keeps this
-			// waiting on later frames.
-			if( finishCount == _loadLevels.Length ) {
+			// Compares against the loads started, so a name that cannot be streamed is not waited
+			// for.
+			if( finishCount == _loadProgress.Count ) {
 				loadedEnd();
 			}
 		}

@@ -102,6 +102,15 @@ public class DownloadTests
 	}
 
 	[Fact]
+	public void FadeLoaderGoesOnWhenALevelCannotBeStreamed()
+	{
+		TestEnv.Clean();
+		GeneralLevelLoad load = GeneralLevelLoad.createFadeLoader(new string[] { "scn_nowhere" }, false).GetComponent<GeneralLevelLoad>();
+		Engine.Step();
+		Assert.False(load.enabled);
+	}
+
+	[Fact]
 	public void BundleGivenAsBytesLoads()
 	{
 		TestEnv.Clean();
