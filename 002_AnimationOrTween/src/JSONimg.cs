@@ -99,7 +99,7 @@ public class JSONimg : JSON_link_base
     //JSONパース終了時の処理
     public override void onParseEnd()
 	{
-		if(obj.source != null)
+		if(obj != null && obj.source != null)
 		{
 			_src = obj.source;		//画像名
 			if(_src.Length > 0)

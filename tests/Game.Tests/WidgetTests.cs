@@ -352,6 +352,7 @@ public class WidgetTests
 			UISprite sprite = Make<UISprite>("spr");
 			sprite.gameObject.AddComponent<BoxCollider>();
 			GameObject mg = Make<UISprite>("mg").gameObject;
+			// The reply's second image has no target object and is skipped.
 			TestEnv.Request("scn_widgets_img");
 			Texture texture = FileManager._instance.getResource("img_card_0001.unity3d").texture;
 			Assert.Same(texture, sprite.atlas.spriteMaterial.mainTexture);
