@@ -420,16 +420,28 @@ public class utlUIInfobar : MonoBehaviour {
 		}
 		else if(_No_SlideAnimation_DummyValue < text_left){
 			_No_SlideAnimation_DummyValue -= (outSpeed * dtime);
-			// The label itself stays put, so a panel above it would draw it on and on; only the
-			// moving value decides, as without a panel.
-			// 文字数×文字サイズが文字座標の移動値よりも大きいウチは表示を続けます
-			// きれいに収まるので文字改行も 文字列変更の推奨
-			float label_width = label.text.Length * label.transform.localScale.x;
-			if(text_left < 0){
-				label_width -= text_left;
+			UIPanel pnl = null;
+			if(label.transform.parent != null){
+				pnl = label.transform.parent.GetComponent<UIPanel>();
 			}
-			if(_No_SlideAnimation_DummyValue <= - label_width){
+			if(pnl != null && pnl.drawCalls.Count == 0){
+				// 親子の関係にたまたまパネルがあった場合、
+				// maxPerLineを複数行に設定している(折り返し)か、こちらの処理では追いつかない変数を設定している場合
+				// パネル内の表示描画があってパネルに収まっているウチは表示を続けます
 				nextInfo();
+			}else{
+				// パネルは使用しない場合
+				// The label itself stays put here, so a panel that still draws it goes by the
+				// moving value too.
+				// 文字数×文字サイズが文字座標の移動値よりも大きいウチは表示を続けます
+				// きれいに収まるので文字改行も 文字列変更の推奨
+				float label_width = label.text.Length * label.transform.localScale.x;
+				if(text_left < 0){
+					label_width -= text_left;
+				}
+				if(_No_SlideAnimation_DummyValue <= - label_width){
+					nextInfo();
+				}
 			}
 		}
 	}
