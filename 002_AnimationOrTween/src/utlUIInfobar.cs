@@ -424,15 +424,15 @@ public class utlUIInfobar : MonoBehaviour {
 			if(label.transform.parent != null){
 				pnl = label.transform.parent.GetComponent<UIPanel>();
 			}
-			if(pnl != null){
+			if(pnl != null && pnl.drawCalls.Count == 0){
 				// 親子の関係にたまたまパネルがあった場合、
 				// maxPerLineを複数行に設定している(折り返し)か、こちらの処理では追いつかない変数を設定している場合
 				// パネル内の表示描画があってパネルに収まっているウチは表示を続けます
-				if(pnl.drawCalls.Count == 0){
-					nextInfo();
-				}
+				nextInfo();
 			}else{
 				// パネルは使用しない場合
+				// The label itself stays put here, so a panel that still draws it goes by the
+				// moving value too.
 				// 文字数×文字サイズが文字座標の移動値よりも大きいウチは表示を続けます
 				// きれいに収まるので文字改行も 文字列変更の推奨
 				float label_width = label.text.Length * label.transform.localScale.x;

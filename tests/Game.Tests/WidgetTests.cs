@@ -242,6 +242,22 @@ public class WidgetTests
 	}
 
 	[Fact]
+	public void TickerWithoutSlideUnderAPanelAlsoBringsTheNext()
+	{
+		Serve(server =>
+		{
+			utlUIInfobar bar = Make<utlUIInfobar>("info");
+			bar.gameObject.AddComponent<UIPanel>();
+			bar.label = Make<UILabel>("text", bar);
+			bar._No_SlideAnimation_Flg = true;
+			TestEnv.Request("scn_widgets_ticker");
+			Assert.Equal("A", bar.label.text);
+			TestEnv.RunUntil(() => bar.label.text == "B");
+			Assert.Equal(0, X(bar.label));
+		});
+	}
+
+	[Fact]
 	public void BannerAdvancesTurnsOnASwipeAndFollowsTheLinkOfTheOneShown()
 	{
 		Serve(server =>
@@ -336,6 +352,7 @@ public class WidgetTests
 			UISprite sprite = Make<UISprite>("spr");
 			sprite.gameObject.AddComponent<BoxCollider>();
 			GameObject mg = Make<UISprite>("mg").gameObject;
+			// The reply's second image has no target object and is skipped.
 			TestEnv.Request("scn_widgets_img");
 			Texture texture = FileManager._instance.getResource("img_card_0001.unity3d").texture;
 			Assert.Same(texture, sprite.atlas.spriteMaterial.mainTexture);
@@ -351,6 +368,12 @@ public class WidgetTests
 			Assert.Equal("sys_tex_gearparts", parts.atlas.spriteMaterial.GetTexture("_SubTex").name);
 			int[] flags = (int[])typeof(utlUIMGSprite).GetField("_parts_flg", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(parts);
 			Assert.Equal(new int[] { 0, 1, 0, 1 }, flags[0..4]);
+
+			// A second reply keeps the MGSprite and its settings.
+			parts.depth = 3;
+			TestEnv.Request("scn_widgets_img");
+			Assert.Same(parts, mg.GetComponent<UISprite>());
+			Assert.Equal(3, parts.depth);
 		});
 	}
 
