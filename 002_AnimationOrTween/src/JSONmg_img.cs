@@ -71,7 +71,7 @@ public class JSONmg_img : JSONbase
 	{
 		FileManager fileManager = FileManager._instance;
 		
-		if(obj.source != null)
+		if(obj != null && obj.source != null)
 		{
 			//◆ファイルパス接続詞の"/"で文字列分割//
 			string[] divReq = obj.source.Split( new char[]{'/'} );
