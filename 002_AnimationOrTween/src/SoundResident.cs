@@ -36,10 +36,11 @@ public class SoundResident
 		Object.DestroyImmediate( _voiceBinder  );
 		Object.DestroyImmediate( _bgmBinder  );
 		
-		// After the binders are destroyed, unused sound assets are unloaded and the next load call
-		// queues the request again.
+		// After the binders are destroyed, unused sound assets are unloaded, the next load call
+		// queues the request again and any version asks for setup again.
 		Resources.UnloadUnusedAssets();
 		_residentLoaded = false;
+		_setupedVersion = int.MinValue;
 	}
 	
 	//バインダーのセットアップ

@@ -61,6 +61,11 @@ public class DownloadTests
 			TestEnv.Follow("scn_mypage_tips2");
 			Assert.Equal(1, TestEnv.Requests(server, "txt_loadtips.unity3d?vi=2_"));
 			Assert.Equal(1, TestEnv.Requests(server, "sndl_sound"));
+
+			// Removed binders are set up again from the same version.
+			SoundResident.remove();
+			TestEnv.Follow("scn_mypage");
+			Assert.Equal("snd_bgm_000", SoundResident.getBGMName(0));
 		}
 		finally
 		{
