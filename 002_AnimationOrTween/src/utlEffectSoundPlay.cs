@@ -124,11 +124,14 @@ public class utlEffectSoundPlay : MonoBehaviour {
 			{
 				if(_time > _repeatBeginTime)
 				{
-					// Restarts at _beginTime, so the next frame plays at once and fades from the
-					// start.
+					// Restarts at _beginTime, so the next frame plays at once and, with a fade time,
+					// fades from the start.
 					_time							= _param._beginTime;
 					_trigered						= false;
-					_fadedIn						= false;
+					if(_param._fadeTime>0.0001f)
+					{
+						_fadedIn					= false;
+					}
 					_repeatCount					+= 1;
 				}
 			}

@@ -354,15 +354,32 @@ public class BattleTests
 	public void EffectSoundResetWithoutFadeTimeKeepsItsVolume()
 	{
 		TestEnv.Clean();
-		// As an effect bundle holds it (its RequireComponent names AudioClip, so AddComponent can't add it).
-		GameObject effect = (GameObject)AssetBundle.CreateFromMemory(Encoding.UTF8.GetBytes("{\"mainAsset\":{\"type\":\"GameObject\",\"name\":\"effect\",\"components\":[{\"type\":\"AudioSource\",\"fields\":{\"clip\":{\"name\":\"se_effect\",\"m_length\":1}}},{\"type\":\"utlEffectSoundPlay\",\"fields\":{\"_param\":{\"_isFadeIn\":true,\"_isRepeat\":true}}}]}}")).assetBundle.mainAsset;
-		GameObject go = (GameObject)UnityEngine.Object.Instantiate(effect);
-		AudioSource source = go.audio;
-		utlEffectSoundPlay sound = go.GetComponent<utlEffectSoundPlay>();
-		Engine.Run(2);
-		sound.resetTime();
-		Engine.Run(2);
-		Assert.Equal(SystemGlobalData.getSeVolume(), source.volume);
-		Assert.NotEqual(0f, source.volume);
+		// Reset alone, and repeated once on its own first.
+		foreach (string repeat in new string[] { "", ",\"_repeatCountMax\":1" })
+		{
+			// As an effect bundle holds it (its RequireComponent names AudioClip, so AddComponent can't add it).
+			GameObject effect = (GameObject)AssetBundle.CreateFromMemory(Encoding.UTF8.GetBytes("{\"mainAsset\":{\"type\":\"GameObject\",\"name\":\"effect\",\"components\":[{\"type\":\"AudioSource\",\"fields\":{\"clip\":{\"name\":\"se_effect\",\"m_length\":1}}},{\"type\":\"utlEffectSoundPlay\",\"fields\":{\"_param\":{\"_isFadeIn\":true,\"_isRepeat\":true" + repeat + "}}}]}}")).assetBundle.mainAsset;
+			GameObject go = (GameObject)UnityEngine.Object.Instantiate(effect);
+			AudioSource source = go.audio;
+			utlEffectSoundPlay sound = go.GetComponent<utlEffectSoundPlay>();
+			Engine.Run(2);
+			sound.resetTime();
+			Engine.Run(2);
+			Assert.Equal(SystemGlobalData.getSeVolume(), source.volume);
+			Assert.NotEqual(0f, source.volume);
+		}
+	}
+
+	[Fact]
+	public void FlippedBillboardTurnsItsBackToTheCamera()
+	{
+		TestEnv.Clean();
+		new GameObject("cam").AddComponent<Camera>();
+		BillBordConstrain plain = new GameObject("plain").AddComponent<BillBordConstrain>();
+		BillBordConstrain flipped = new GameObject("flipped").AddComponent<BillBordConstrain>();
+		flipped._flip = true;
+		Engine.Step();
+		Assert.Equal(-1f, plain.transform.forward.z, 3);
+		Assert.Equal(1f, flipped.transform.forward.z, 3);
 	}
 }
