@@ -7,7 +7,7 @@ public class JSONbanner : JSONbase
 {
 	public JSONobj obj;
 
-	public int interval = 5;
+	public int interval = 5000;
 
 	public override void onPostLoadScene()
 	{

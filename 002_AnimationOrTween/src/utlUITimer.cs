@@ -26,6 +26,7 @@ public class utlUITimer : MonoBehaviour
 		// Starts one second high so the first whole second is shown before counting; e.g. 60 shows
 		// 00:01:00 until 59 is reached.
 		_currentTime = _startTime+1;	// 1秒待ってからスタートするように（0.98秒になったりするため）
+		resetStartTime();
 		
 		UpDataSprite ();
 	}

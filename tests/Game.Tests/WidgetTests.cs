@@ -133,6 +133,21 @@ public class WidgetTests
 	}
 
 	[Fact]
+	public void TimerStartedFromTheInspectorKeepsCountingAfterAPause()
+	{
+		TestEnv.Clean();
+		GameObject go = new GameObject("tmr");
+		go.SetActive(false);
+		UILabel label = go.AddComponent<UILabel>();
+		go.AddComponent<utlUITimer>()._startTime = 60;
+		go.SetActive(true);
+		go.SendMessage("OnApplicationPause", true);
+		go.SendMessage("OnApplicationPause", false);
+		Engine.Step();
+		Assert.Equal("00:00:59", label.text);
+	}
+
+	[Fact]
 	public void TimerGaugeFillsCountsLapsAndStopsAtItsEnd()
 	{
 		Serve(server =>
@@ -265,6 +280,8 @@ public class WidgetTests
 			utlUIBanner banner = Make<utlUIBanner>("bnr");
 			banner.gameObject.AddComponent<BoxCollider>();
 			UISprite[] b = { Make<UISprite>("b1", banner), Make<UISprite>("b2", banner), Make<UISprite>("b3", banner) };
+			utlUIBanner idle = Make<utlUIBanner>("bnr_idle");
+			idle.interval = 1;
 			TestEnv.Request("scn_widgets_banner");
 			Assert.Equal(Vector3.zero, b[0].transform.localPosition);
 
@@ -287,6 +304,8 @@ public class WidgetTests
 			Engine.Step();
 			TestEnv.Settle();
 			Assert.Contains("btn_uk=b2", TestEnv.LastRequest(server));
+			// Without an interval in the reply it switches every 5 s.
+			Assert.Equal(5f, idle.interval, 3);
 		});
 	}
 
