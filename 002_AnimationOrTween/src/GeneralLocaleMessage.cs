@@ -57,10 +57,11 @@ public class GeneralLocaleMessage
 								val = m.Value.Substring( i + 1, m.Value.Length - ( i + 2 ) );
 							}
 
-							// Add throws on a duplicate key; continue has no further effect since
-							// the loop keeps scanning to the end.
+							// Add throws on a duplicate key; the scan ends at the first '{', so a
+							// '{' inside the value stays in it.
 							dic.Add( key , val );
-							continue;
+							i = m.Value.Length;
+							break;
 					}
 				}
 			}

@@ -30,4 +30,12 @@ public class StartTests
 			server.Stop();
 		}
 	}
+
+	[Fact]
+	public void LocaleMessageKeepsAnOpeningBraceInItsValue()
+	{
+		System.Collections.Generic.Dictionary<string, string> message = GeneralLocaleMessage.createMessage("TITLE_START = {a{b}\nTITLE_LOGIN = {c}");
+		Assert.Equal("a{b", message["TITLE_START"]);
+		Assert.Equal("c", message["TITLE_LOGIN"]);
+	}
 }
