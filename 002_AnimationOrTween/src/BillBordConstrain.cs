@@ -11,13 +11,13 @@ public class BillBordConstrain : MonoBehaviour
 		if(Camera.main)
 		{
 			//Cameraがメインで動いているようならこれでOK
+			transform.forward = Camera.main.transform.forward*-1;
 			if(_flip)
 			{
-				// Flipping right before setting forward mirrors the sprite sideways; forward then
+				// Flipping right after setting forward mirrors the sprite sideways; forward then
 				// points away from the camera.
 				transform.right *= -1;
 			}
-			transform.forward = Camera.main.transform.forward*-1;
 		}
 		else
 		{
@@ -29,11 +29,11 @@ public class BillBordConstrain : MonoBehaviour
 				{
 					if(c != null && c.animation != null && c.animation.isPlaying)
 					{
+						transform.forward = c.transform.forward*-1;
 						if(_flip)
 						{
 							transform.right *= -1;
 						}
-						transform.forward = c.transform.forward*-1;
 						break;
 					}
 				}
