@@ -32,6 +32,7 @@ public static class utlUIResidentAtras
 	{
 		_gAtlasList.Clear();
 		Resources.UnloadUnusedAssets();
+		_setupedVersion = int.MinValue;
 	}
 
 	//バンドル内のアトラスを保持する (バンドルを解放してもアトラスは残る)
