@@ -216,7 +216,7 @@ public class CardComponentList : MonoBehaviour
             bool page_reset = (_oldElement != _sortElement)?true:false;
             _oldElement = _sortElement;
 
-            _page_obj.ResetPage(src_num, page_reset);
+            if (_page_obj != null) _page_obj.ResetPage(src_num, page_reset);
 
         } else { //-------------------------
             
@@ -237,7 +237,7 @@ public class CardComponentList : MonoBehaviour
             if ( _oldElement != _sortElement)
             {
                 _oldElement = _sortElement;
-                _page_obj.ResetPage(dat_num, true);
+                if (_page_obj != null) _page_obj.ResetPage(dat_num, true);
                 _card_index = 0;
             }
             
@@ -398,7 +398,7 @@ public class CardComponentList : MonoBehaviour
         utlUICloseUpList utlui = base.gameObject.GetComponent<utlUICloseUpList>();
         // Cleared every redraw and set again below only when the page bar is hidden and
         // _pageDelOffset asks for it.
-        utlui.setPageDelOffset(false);
+        if (utlui) utlui.setPageDelOffset(false);
         
         if (_pageObj != null)
         {
@@ -409,7 +409,7 @@ public class CardComponentList : MonoBehaviour
                 CompositeManager.setActive( _pageObj.name, page_active );
             
                 // ページ分のオフセットを無効にするフラグを立てる。
-                if ( _pageDelOffset && !page_active ) {
+                if ( _pageDelOffset && !page_active && utlui ) {
                     utlui.setPageDelOffset(true);
                 }
             }

@@ -95,6 +95,29 @@ public class CardTests
 	}
 
 	[Fact]
+	public void AListWithoutItsPageBarOrCloseUpListShowsAndFiltersItsCards()
+	{
+		StandInServer server = TestEnv.Start();
+		try
+		{
+			CardScene.Build();
+			CardScene.List._pageObj = null;
+			UnityEngine.Object.DestroyImmediate(CardScene.List.GetComponent<utlUICloseUpList>());
+			TestEnv.Follow("scn_card_list");
+			Assert.Equal(Enumerable.Range(16, 10).Reverse(), Shown());
+			Assert.False(CardScene.List._repositionNow);
+			UICamera.Tap(GameObject.Find("tab_2"));
+			Engine.Step();
+			Assert.Equal(new[] { 25, 22, 19, 16, 13, 10, 7, 4 }, Shown());
+			Assert.False(CardScene.List._repositionNow);
+		}
+		finally
+		{
+			server.Stop();
+		}
+	}
+
+	[Fact]
 	public void TheSkillFirstSortTiesCardsWithoutASkill()
 	{
 		CardSystem.compareCardDelegate high = CardSystem.compareFunc[(int)CardSystem.enmSortType.Skill_High];
