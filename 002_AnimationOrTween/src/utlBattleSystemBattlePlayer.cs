@@ -274,12 +274,14 @@ public class utlBattleSystemBattlePlayer : MonoBehaviour
                 // track time of 0.6.
                 _manager.setForceTrackAndTime(_currentCut._tracks[_loopTrackIndex]._trackData, (_currentCut._loopBackTime - _currentCut._tracks[_loopTrackIndex]._time) + restTime);
                 _time       = _currentCut._loopBackTime - restTime;
+                _lastEval   = _loopTrackIndex + 1;
             }
             else
             {
                 TrackData[] tracks  = _currentCut._tracks;
-                // Starts at _lastEval, so each track is added only once; track 0 is forced in by
-                // changeCut, which is why _lastEval starts at 1.
+                // Starts at _lastEval, so each track is added once per pass; track 0 is forced in by
+                // changeCut, which is why _lastEval starts at 1, and a loop forces the loop track
+                // and starts again after it.
                 for (int i = _lastEval; i < tracks.Length; i++)
                 {
                     if (_time >= tracks[i]._time)
@@ -455,9 +457,9 @@ public class utlBattleSystemBattlePlayer : MonoBehaviour
             {
                 foreach(TrackData track in _currentCut._tracks)
                 {
-                    // The loop track is the first track at or after loopBackTime, held to the last
-                    // index; if every track starts earlier, the last track is used.
-                    if(track._time < _currentCut._loopBackTime)
+                    // The loop track is the last track that starts at or before loopBackTime, so
+                    // it is playing at that time; track 0 if no later track does.
+                    if(track != _currentCut._tracks[0] && track._time <= _currentCut._loopBackTime)
                     {
                         _loopTrackIndex++;
                         if(_currentCut._tracks.Length == _loopTrackIndex)

@@ -198,6 +198,44 @@ public class BattleTests
 	}
 
 	[Fact]
+	public void ALoopingCutGoesBackToTheTrackPlayingAtItsLoopTimeAndPlaysTheLaterTracksAgain()
+	{
+		StandInServer server = TestEnv.Start();
+		try
+		{
+			GameObject go = new GameObject("template");
+			go.SetActive(false);
+			utlBattleSystemTestTemplate template = go.AddComponent<utlBattleSystemTestTemplate>();
+			template._storyCheckData = new[] { "cut1" };
+			template._importTextData = Text("model_test\\nanim_test\\nstage_test\\neffect_test");
+			template._targetBattleName = "battle_test";
+			GameObject battle = Prefab("battle_test");
+			// cut1 plays idle00 for 0.2 s, then attack00 for 0.2 s, and loops back to 0.1 s.
+			utlBattleSystemBattlePlayer.CutData cut = battle.transform.Find("player").GetComponent<utlBattleSystemBattlePlayer>()._cutData[0];
+			cut._tracks[0]._trackData._endTime = 0.2f;
+			cut._tracks = new[] { cut._tracks[0], new utlBattleSystemBattlePlayer.TrackData { _time = 0.2f, _trackData = new utlBattleSystemBattleTrack { _name = "attack00", _endTime = 0.2f, _scale = 1 } } };
+			cut._loopBackTime = 0.1f;
+			template._targetBattle = battle.GetComponent<utlBattleSystemBattleProcedure>();
+			go.SetActive(true);
+
+			TestEnv.RunUntil(() => GameObject.Find("model_test_root") != null);
+			Animation anim = GameObject.Find("model_test_root").transform.GetChild(0).animation;
+			TestEnv.RunUntil(() => anim["attack00"].enabled);
+			// Past the motion end at 0.4 s, idle00 plays again from 0.1 s...
+			Engine.RunSeconds(0.25f);
+			Assert.True(anim["idle00"].enabled);
+			Assert.InRange(anim["idle00"].time, 0.1f, 0.2f);
+			// ...and attack00 starts again at 0.2 s.
+			Engine.RunSeconds(0.15f);
+			Assert.InRange(anim["attack00"].time, 0f, 0.15f);
+		}
+		finally
+		{
+			server.Stop();
+		}
+	}
+
+	[Fact]
 	public void BattleWithoutItsAnimationBundleStopsItsPlayer()
 	{
 		StandInServer server = TestEnv.Start();
