@@ -244,7 +244,8 @@ public static class SystemDataShift {
 		_currentShift = null;
 		_autoShiftMission = null;
 		_autoShiftBattle = null;
-		// _shiftList becomes null, so firstShift would throw if _enableFirstShift were still set.
+		// _shiftList becomes null, so firstShift is disarmed until the next addShiftInfo.
 		_shiftList = null;
+		_enableFirstShift = false;
 	}
 }

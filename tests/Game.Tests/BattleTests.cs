@@ -135,6 +135,16 @@ public class BattleTests
 	}
 
 	[Fact]
+	public void ClearedShiftDataLeavesNothingForTheFirstShift()
+	{
+		TestEnv.Clean();
+		SystemDataShift.addShiftInfo(new JSONshift_info[] { new JSONshift_info { name = "mission_steps" } });
+		SystemDataShift.clear();
+		SystemDataShift.firstShift();
+		Assert.Null(SystemDataShift.searchShift("mission_steps"));
+	}
+
+	[Fact]
 	public void FadeOutInCallsBackOnceAtFullCoverAndGoesAfterFadingIn()
 	{
 		TestEnv.Clean();
