@@ -29,7 +29,7 @@ public class DownloadTests
 			// A new version is fetched; a missing bundle is tried twice, then reported.
 			TestEnv.Follow("scn_cards_new");
 			Assert.Equal(1, TestEnv.Requests(server, "img_card_0001.unity3d?vi=4_"));
-			Assert.Equal(2, TestEnv.Requests(server, "img_card_9999"));
+			Assert.Equal(2, TestEnv.Requests(server, "img_card_9999.unity3d?vi=1_"));
 			Assert.Equal(FileManager.ERROR.LOAD_FAILED, FileManager._instance.error);
 			Assert.Equal(SystemError.CODE.MISSING_FILE, SystemError._gErrorCode);
 			Assert.NotNull(GameObject.Find("window_err(Clone)"));
