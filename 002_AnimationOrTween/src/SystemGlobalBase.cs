@@ -86,7 +86,7 @@ public class SystemGlobalBase
 				||	(filed.FieldType == typeof(System.Byte))
 				)
 				{
-					formatter.Serialize(stream, filed.Name + _gSpliter + filed.GetValue(obj).ToString() );
+					formatter.Serialize(stream, filed.Name + _gSpliter + filed.GetValue(obj) );
 				}
 				//その他
 				else
@@ -106,7 +106,7 @@ public class SystemGlobalBase
 	 */
 	public static object deserializeObject(Stream stream, BinaryFormatter formatter, Type type)
 	{
-		object obj = Activator.CreateInstance(type);
+		object obj = (type == typeof(System.String)) ? string.Empty : Activator.CreateInstance(type);
 
 		//開始フラグ
 		{
@@ -144,12 +144,12 @@ public class SystemGlobalBase
 			try
 			{
 				//基本型はそのままデシリアライズ
-				if(datas[0].CompareTo( "*" + typeof(System.Boolean).ToString() ) == 0)
+				if(datas[0].CompareTo( "*" + type.ToString() ) == 0)
 				{
 					try
 					{
-						bool parsed;
-						parsed = System.Boolean.Parse(datas[1]);
+						object parsed;
+						parsed = Convert.ChangeType(datas[1], type);
 						obj = parsed;
 					}
 					catch

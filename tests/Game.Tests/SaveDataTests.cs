@@ -42,6 +42,47 @@ public class SaveDataTests
 	}
 
 	[Fact]
+	public void NullStringsAndArraysOfNumbersAndStringsAreSavedAndReadBack()
+	{
+		TestEnv.Clean();
+		SystemGlobalData data = SystemGlobalData.instance;
+		data.cache.clear();
+		data.cache.fixCache("card_1.unity3d", 7);
+		data.system._data._lastLocale = SystemLocale._gLocaleDirName;
+		data.system._data._server_version = null;
+		data.composite._data._base_id = 42;
+		SystemGlobalData.save();
+
+		data.cache.clear();
+		data.composite._data = new SystemCompositeData.CompositeData();
+		SystemGlobalData.load();
+
+		Assert.True(data.cache.checkCached("card_1.unity3d", 7));
+		Assert.Equal(string.Empty, data.system._data._server_version);
+		Assert.Equal(42, data.composite._data._base_id);
+
+		MemoryStream stream = new MemoryStream();
+		BinaryFormatter formatter = new BinaryFormatter();
+		JSONdeck_info deck = new JSONdeck_info();
+		deck.user_card_id_list = new int[] { 5, 6 };
+		deck.use_jalsato_audit = 1;
+		GeneralTipsMessage.Table table = new GeneralTipsMessage.Table();
+		table._actionName = "scn_mypage";
+		table._keyName = new string[] { "tip_a", "tip_b" };
+		SystemGlobalBase.serializeObject(stream, formatter, deck);
+		SystemGlobalBase.serializeObject(stream, formatter, table);
+		stream.Position = 0;
+
+		deck = (JSONdeck_info)SystemGlobalBase.deserializeObject(stream, formatter, typeof(JSONdeck_info));
+		table = (GeneralTipsMessage.Table)SystemGlobalBase.deserializeObject(stream, formatter, typeof(GeneralTipsMessage.Table));
+
+		Assert.Equal(new int[] { 5, 6 }, deck.user_card_id_list);
+		Assert.Equal(1, deck.use_jalsato_audit);
+		Assert.Equal(new string[] { "tip_a", "tip_b" }, table._keyName);
+		Assert.Equal("scn_mypage", table._actionName);
+	}
+
+	[Fact]
 	public void BootWithAnotherSavedLocaleEmptiesTheFileCache()
 	{
 		TestEnv.Clean();
