@@ -114,7 +114,7 @@ public class CardComponentCheckBox : MonoBehaviour
 	public void loadCheckParam()
 	{
 		SystemCompositeData comps = SystemGlobalData.instance.composite;
-		if (comps._data != null)
+		if (comps != null && comps._data != null)
 		{
 			for (int i = 0; i < _checkbox_list.Length; i++)
 			{

@@ -159,9 +159,12 @@ public class CardComponentPage : MonoBehaviour
         setNextPage();
         setPageActive();
         
-		// Marks the selected page button as current; select_page_no must be below
-		// _page_list.Count.
-		setPageButtonActive(_page_list[select_page_no], false);
+		// Marks the selected page button as current when its group is shown; select_page_no must
+		// be below _page_list.Count.
+		if ( current_page_no == select_page_no+page_index )
+		{
+			setPageButtonActive(_page_list[select_page_no], false);
+		}
     }
     
 	//-----------------------------------

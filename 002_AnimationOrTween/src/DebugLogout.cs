@@ -57,6 +57,8 @@ public class DebugLogOut : MonoBehaviour {
 	void onFailure( string arg ) {
 		SceneCommonRequest.unlockEnableInput();
 		SystemJalsatoSDKLoginCheck.update();
+		SystemGlobalData.instance.system._data._logingrade = SystemJalsatoSDKLoginCheck._gSaveGrade;
+		SystemGlobalData.save();
 		SceneTitle._instance.setup();
 	}
 }

@@ -277,6 +277,7 @@ public class SceneCompositeConfirmManager : SceneCompositeBase
 		UISprite sprite = CompositeManager.getSprite(name, "rank_icon");
 		string rank_image_name = data.getRankImageName();
 		if (rank_image_name != string.Empty) {
+			sprite.gameObject.active = true;
 			sprite.spriteName = data.getRankImageName();
 		} else {    
 			sprite.gameObject.active = false;

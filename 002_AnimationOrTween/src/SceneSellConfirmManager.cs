@@ -256,7 +256,10 @@ public class SceneSellConfirmManager : SceneCompositeBase
 		UISprite image = CompositeManager.getSprite(name,"rank_icon");
 		string path = data.getRankImageName();
 		if(path != string.Empty)
+		{
+			image.gameObject.active = true;
 			image.spriteName = data.getRankImageName();
+		}
 		else
 			image.gameObject.active = false;
 	}

@@ -40,7 +40,7 @@ public class SystemJalsatoSDKSignRequest
 
 			string[] values = urls[idx].Split ('&');
 			for (int i = 0; i < values.Length; i++) {
-				string[] paramsList = values[i].Split ('=');
+				string[] paramsList = values[i].Split (new char[] { '=' }, 2);
 				if (headers.ContainsKey (paramsList [0])) {
 					headers.Remove (paramsList [0]);
 				}

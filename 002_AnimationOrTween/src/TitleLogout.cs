@@ -19,8 +19,7 @@ public class TitleLogout : UnityEngine.MonoBehaviour
 	/// <param name="link">タイトル制御クラス.</param>
 	public static void create( JSONlink link )
 	{
-		// A new object per call; it stays in the scene on success, and only the failure path
-		// destroys it.
+		// A new object per call; it is destroyed once the logout has answered.
 		UnityEngine.GameObject logout = new UnityEngine.GameObject( "__logout" );
 		TitleLogout component = logout.AddComponent<TitleLogout>();
 		
@@ -66,6 +65,8 @@ public class TitleLogout : UnityEngine.MonoBehaviour
 		
 		//ユーザー触っていいよフラグオン
 		SceneCommonRequest.unlockEnableInput();
+
+		UnityEngine.Object.DestroyImmediate( this.gameObject );
 	}
 	
 	/// <summary>

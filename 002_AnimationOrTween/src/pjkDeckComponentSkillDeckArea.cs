@@ -442,9 +442,9 @@ public class pjkDeckComponentSkillDeckArea : MonoBehaviour {
 			}
 			deck.user_skill_id_list[i] = srcNo;
 			_update = true;
-            // A positive srcNo is a real skill, so the slot it moved into is marked for the effect
-            // highlight; negative ids mark empty slots.
-            if (srcNo > 0)
+            // A srcNo of zero or more is a real skill, so the slot it moved into is marked for the
+            // effect highlight; negative ids mark empty slots.
+            if (srcNo >= 0)
             {
                 setEffectNo(i);
             }

@@ -60,12 +60,12 @@ public class utlBattleSystemEffectRuntime : MonoBehaviour
     {
         for (int i = _tempInstances.Count - 1; i >= 0; i--)
         {
-            // Room is made before the move, so the total never goes beyond 16. The oldest
-            // low-priority effect goes first, and the oldest high-priority one only when no low
-            // ones remain.
-            ckeckEffectPeek();
             if (_tempInstances[i] == e)
             {
+                // Room is made before the move, so the total never goes beyond 16. The oldest
+                // low-priority effect goes first, and the oldest high-priority one only when no low
+                // ones remain.
+                ckeckEffectPeek();
                 if (e.name.CompareTo(0.ToString()) == 0)
                 {
                     _instancesLo.Add(e);

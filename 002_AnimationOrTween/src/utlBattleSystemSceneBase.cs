@@ -711,8 +711,7 @@ public class utlBattleSystemSceneBase : MonoBehaviour
         /// <summary>
         /// Arrays are copied shallowly: the new cut has its own arrays but shares the CameraInfo
         /// and EffectInfo objects and the clips, so editing one entry changes both cuts. The light
-        /// is copied field by field into a new LightInfo, but _position is not among the copied
-        /// fields and stays zero.
+        /// is copied field by field into a new LightInfo.
         /// </summary>
         public CutInfo duplicate()
         {
@@ -738,6 +737,7 @@ public class utlBattleSystemSceneBase : MonoBehaviour
                 cuttmp._lightInfo._color = this._lightInfo._color;
                 cuttmp._lightInfo._rotation = this._lightInfo._rotation;
                 cuttmp._lightInfo._intensity = this._lightInfo._intensity;
+                cuttmp._lightInfo._position = this._lightInfo._position;
 
             }
             if (this._effectData != null)

@@ -141,7 +141,7 @@ public class utlMissionSystemStoryTemplate : MonoBehaviour
 	// update()の_updateFunc切り替えで利用しているため、public責務で呼び出さないように.
 	public void	doNext()
 	{
-		if( Input.GetMouseButtonDown(0) && _storyCheckData != null )
+		if( Input.GetMouseButtonDown(0) && _storyCheckData != null && _storyCheckData.Length > 0 )
 		{
 			// Advances on each click and wraps to 0 after the last entry, e.g. with 3 entries: 1,
 			// 2, 0, 1.

@@ -494,7 +494,7 @@ public class utlUIFullScroll : MonoBehaviour
 		}
 		else
 		{
-			pos.y = scrollPos.y + sc.y * 0.5f;
+			pos.y = scrollPos.y - sc.y * 0.5f;
 		}
 
 		objCamera.transform.localPosition = pos;
