@@ -264,6 +264,7 @@ public class GeneralResourceFile
 						// リトライ回数以下なら同じ操作を続ける
 						if( _retry<_gRetryMax )
 						{
+							_www.Dispose();
 							_www = new WWW( string.Format( "{0}{1}{2}" , _name  ,_name.Contains("?")?"&":"?",  getRequestExtention() ) );
 						}
 						// リトライ回数以上だったらエラーとして終了

@@ -273,7 +273,7 @@ public class utlBattleSystemBattlePlayer : MonoBehaviour
                 // overshoot; for example, loopBack 2.0, track start 1.5, overshoot 0.1 gives a
                 // track time of 0.6.
                 _manager.setForceTrackAndTime(_currentCut._tracks[_loopTrackIndex]._trackData, (_currentCut._loopBackTime - _currentCut._tracks[_loopTrackIndex]._time) + restTime);
-                _time       = _currentCut._loopBackTime - restTime;
+                _time       = _currentCut._loopBackTime + restTime;
                 _lastEval   = _loopTrackIndex + 1;
             }
             else
