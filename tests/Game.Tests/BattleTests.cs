@@ -23,6 +23,19 @@ public class BattleTests
 		return UnityEngine.Object.FindObjectsOfType(typeof(utlEffectRoot));
 	}
 
+	// The battle template as its developer scene holds it, started once its fields are set.
+	static void BattleTemplate(string[] cuts, string bundles, GameObject battle)
+	{
+		GameObject go = new GameObject("template");
+		go.SetActive(false);
+		utlBattleSystemTestTemplate template = go.AddComponent<utlBattleSystemTestTemplate>();
+		template._storyCheckData = cuts;
+		template._importTextData = Text(bundles);
+		template._targetBattleName = "battle_test";
+		template._targetBattle = battle.GetComponent<utlBattleSystemBattleProcedure>();
+		go.SetActive(true);
+	}
+
 	[Fact]
 	public void BattleReplyPlaysItsCutsWithEffectsOverTheBackground()
 	{
@@ -186,14 +199,7 @@ public class BattleTests
 		{
 			// Alone in its scene: no daemon yet.
 			UnityEngine.Object.DestroyImmediate(GameObject.Find("__FileDaemon"));
-			GameObject go = new GameObject("template");
-			go.SetActive(false);
-			utlBattleSystemTestTemplate template = go.AddComponent<utlBattleSystemTestTemplate>();
-			template._storyCheckData = new[] { "cut2", "cut1" };
-			template._importTextData = Text("model_test\\nanim_test\\nstage_test\\neffect_test");
-			template._targetBattleName = "battle_test";
-			template._targetBattle = Prefab("battle_test").GetComponent<utlBattleSystemBattleProcedure>();
-			go.SetActive(true);
+			BattleTemplate(new[] { "cut2", "cut1" }, "model_test\\nanim_test\\nstage_test\\neffect_test", Prefab("battle_test"));
 
 			GameObject cam = null;
 			TestEnv.RunUntil(() => (cam = GameObject.Find("__Camera")) != null);
@@ -213,20 +219,13 @@ public class BattleTests
 		StandInServer server = TestEnv.Start();
 		try
 		{
-			GameObject go = new GameObject("template");
-			go.SetActive(false);
-			utlBattleSystemTestTemplate template = go.AddComponent<utlBattleSystemTestTemplate>();
-			template._storyCheckData = new[] { "cut1" };
-			template._importTextData = Text("model_test\\nanim_test\\nstage_test\\neffect_test");
-			template._targetBattleName = "battle_test";
 			GameObject battle = Prefab("battle_test");
 			// cut1 plays idle00 for 0.2 s, then attack00 for 0.2 s, and loops back to 0.1 s.
 			utlBattleSystemBattlePlayer.CutData cut = battle.transform.Find("player").GetComponent<utlBattleSystemBattlePlayer>()._cutData[0];
 			cut._tracks[0]._trackData._endTime = 0.2f;
 			cut._tracks = new[] { cut._tracks[0], new utlBattleSystemBattlePlayer.TrackData { _time = 0.2f, _trackData = new utlBattleSystemBattleTrack { _name = "attack00", _endTime = 0.2f, _scale = 1 } } };
 			cut._loopBackTime = 0.1f;
-			template._targetBattle = battle.GetComponent<utlBattleSystemBattleProcedure>();
-			go.SetActive(true);
+			BattleTemplate(new[] { "cut1" }, "model_test\\nanim_test\\nstage_test\\neffect_test", battle);
 
 			TestEnv.RunUntil(() => GameObject.Find("model_test_root") != null);
 			Animation anim = GameObject.Find("model_test_root").transform.GetChild(0).animation;
@@ -251,14 +250,7 @@ public class BattleTests
 		StandInServer server = TestEnv.Start();
 		try
 		{
-			GameObject go = new GameObject("template");
-			go.SetActive(false);
-			utlBattleSystemTestTemplate template = go.AddComponent<utlBattleSystemTestTemplate>();
-			template._storyCheckData = new[] { "cut1" };
-			template._importTextData = Text("model_test\\nstage_test\\neffect_test");
-			template._targetBattleName = "battle_test";
-			template._targetBattle = Prefab("battle_test").GetComponent<utlBattleSystemBattleProcedure>();
-			go.SetActive(true);
+			BattleTemplate(new[] { "cut1" }, "model_test\\nstage_test\\neffect_test", Prefab("battle_test"));
 
 			// The cuts still play; the player without its clips is off instead of failing each frame.
 			GameObject cam = null;
